@@ -1,0 +1,380 @@
+using Driver;
+using Elements;
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+using VirtualSignalGenerator;
+
+namespace VirtualSignalGenerator.GUI {
+    public class VirtualSignalGeneratorGUI : DriverControl {
+        private VirtualSignalGenerator owner;
+
+        private float dcOffset;
+        private float lowRef;
+        private float upRef;
+
+        private bool inhibit = false;
+        private ListBox typeListBox;
+        private TrackBar amplitudeTrackBar;
+        private TrackBar dcOffsetTrackBar;
+        private NumericUpDown amplitudeUpDown;
+        private NumericUpDown dcOffetUpDown;
+        private Label amplitudeLabel;
+        private Label dcOffsetLabel;
+        private TabControl tabControl1;
+        private TabPage tabPage1;
+        private TabPage tabPage2;
+        private Label label3;
+        private TrackBar exponentTrackBar;
+        private NumericUpDown exponentUpDown;
+        private Label freqLabel;
+        private TrackBar freqTrackBar;
+        private NumericUpDown freqUpDown;
+        private IContainer components = null;
+
+        public VirtualSignalGeneratorGUI(VirtualSignalGenerator owner) {
+            InitializeComponent();
+        }
+
+        public VirtualSignalGenerator Owner {
+            get { return owner; }
+            set {
+                if(owner != null) {
+                    owner.RessourceChanged -= OwnerRessourceChanged;
+                }
+                owner = value;
+
+                owner.RessourceChanged += OwnerRessourceChanged;
+
+                foreach(var handler in owner.RessourceHandlers) {
+                    OwnerRessourceChanged(owner, handler.RessourceName);
+                }
+            }
+        }
+
+        private void OwnerRessourceChanged(IElement sender, string ressource) {
+            inhibit = true;
+            switch(ressource) {
+                case "LowerReference": {
+                        amplitudeUpDown.Value = (decimal)(owner.UpperReference - owner.LowerReference);
+                        amplitudeTrackBar.Value = (int)(amplitudeUpDown.Value * 10);
+                        break;
+                    }
+
+                case "UpperReference": {
+                        amplitudeUpDown.Value = (decimal)(owner.UpperReference - owner.LowerReference);
+                        amplitudeTrackBar.Value = (int)(amplitudeUpDown.Value * 10);
+                        break;
+                    }
+            }
+            inhibit = false;
+        }
+
+        private void UpdateReferences() {
+            owner.LowerReference = lowRef + dcOffset;
+            owner.UpperReference = dcOffset + upRef;
+        }
+
+        private void dcOffetUpDown_Scroll(object sender, ScrollEventArgs e) {
+            dcOffset = (float)dcOffetUpDown.Value;
+            UpdateReferences();
+        }
+
+        private void dcOffsetTrackBar_Scroll(object sender, EventArgs e) {
+            dcOffset = dcOffsetTrackBar.Value / 10f;
+            UpdateReferences();
+        }
+
+        private void amplitudeTrackBar_Scroll(object sender, EventArgs e) {
+            lowRef = -(amplitudeTrackBar.Value / 0.2F);
+            upRef = amplitudeTrackBar.Value / 0.2F;
+        }
+
+        private void amplitudeUpDown_Scroll(object sender, ScrollEventArgs e) {
+            lowRef = -(float)amplitudeUpDown.Value / 2;
+            upRef = (float)amplitudeUpDown.Value / 2;
+            UpdateReferences();
+        }
+
+        /// <summary> 
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing) {
+            if(disposing && (components != null)) {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent() {
+            this.typeListBox = new System.Windows.Forms.ListBox();
+            this.dcOffsetTrackBar = new System.Windows.Forms.TrackBar();
+            this.amplitudeTrackBar = new System.Windows.Forms.TrackBar();
+            this.dcOffetUpDown = new System.Windows.Forms.NumericUpDown();
+            this.amplitudeUpDown = new System.Windows.Forms.NumericUpDown();
+            this.dcOffsetLabel = new System.Windows.Forms.Label();
+            this.amplitudeLabel = new System.Windows.Forms.Label();
+            this.tabControl1 = new System.Windows.Forms.TabControl();
+            this.tabPage1 = new System.Windows.Forms.TabPage();
+            this.tabPage2 = new System.Windows.Forms.TabPage();
+            this.freqLabel = new System.Windows.Forms.Label();
+            this.freqTrackBar = new System.Windows.Forms.TrackBar();
+            this.freqUpDown = new System.Windows.Forms.NumericUpDown();
+            this.label3 = new System.Windows.Forms.Label();
+            this.exponentTrackBar = new System.Windows.Forms.TrackBar();
+            this.exponentUpDown = new System.Windows.Forms.NumericUpDown();
+            this.groupBox1.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.dcOffsetTrackBar)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.amplitudeTrackBar)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.dcOffetUpDown)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.amplitudeUpDown)).BeginInit();
+            this.tabControl1.SuspendLayout();
+            this.tabPage1.SuspendLayout();
+            this.tabPage2.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.freqTrackBar)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.freqUpDown)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.exponentTrackBar)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.exponentUpDown)).BeginInit();
+            this.SuspendLayout();
+            // 
+            // groupBox1
+            // 
+            this.groupBox1.Controls.Add(this.tabControl1);
+            // 
+            // typeListBox
+            // 
+            this.typeListBox.FormattingEnabled = true;
+            this.typeListBox.IntegralHeight = false;
+            this.typeListBox.Location = new System.Drawing.Point(6, 6);
+            this.typeListBox.Name = "typeListBox";
+            this.typeListBox.Size = new System.Drawing.Size(92, 47);
+            this.typeListBox.TabIndex = 0;
+            // 
+            // dcOffsetTrackBar
+            // 
+            this.dcOffsetTrackBar.Location = new System.Drawing.Point(76, 57);
+            this.dcOffsetTrackBar.Maximum = 50;
+            this.dcOffsetTrackBar.Minimum = 1;
+            this.dcOffsetTrackBar.Name = "dcOffsetTrackBar";
+            this.dcOffsetTrackBar.Size = new System.Drawing.Size(104, 45);
+            this.dcOffsetTrackBar.SmallChange = 5;
+            this.dcOffsetTrackBar.TabIndex = 1;
+            this.dcOffsetTrackBar.TickFrequency = 5;
+            this.dcOffsetTrackBar.TickStyle = System.Windows.Forms.TickStyle.Both;
+            this.dcOffsetTrackBar.Value = 1;
+            this.dcOffsetTrackBar.Scroll += new System.EventHandler(this.dcOffsetTrackBar_Scroll);
+            // 
+            // amplitudeTrackBar
+            // 
+            this.amplitudeTrackBar.Location = new System.Drawing.Point(76, 6);
+            this.amplitudeTrackBar.Maximum = 100;
+            this.amplitudeTrackBar.Minimum = 1;
+            this.amplitudeTrackBar.Name = "amplitudeTrackBar";
+            this.amplitudeTrackBar.Size = new System.Drawing.Size(104, 45);
+            this.amplitudeTrackBar.SmallChange = 5;
+            this.amplitudeTrackBar.TabIndex = 2;
+            this.amplitudeTrackBar.TickFrequency = 10;
+            this.amplitudeTrackBar.TickStyle = System.Windows.Forms.TickStyle.Both;
+            this.amplitudeTrackBar.Value = 1;
+            this.amplitudeTrackBar.Scroll += new System.EventHandler(this.amplitudeTrackBar_Scroll);
+            // 
+            // dcOffetUpDown
+            // 
+            this.dcOffetUpDown.DecimalPlaces = 1;
+            this.dcOffetUpDown.Increment = new decimal(new int[] {
+            1,
+            0,
+            0,
+            65536});
+            this.dcOffetUpDown.Location = new System.Drawing.Point(9, 73);
+            this.dcOffetUpDown.Maximum = new decimal(new int[] {
+            5,
+            0,
+            0,
+            0});
+            this.dcOffetUpDown.Minimum = new decimal(new int[] {
+            1,
+            0,
+            0,
+            65536});
+            this.dcOffetUpDown.Name = "dcOffetUpDown";
+            this.dcOffetUpDown.Size = new System.Drawing.Size(65, 20);
+            this.dcOffetUpDown.TabIndex = 3;
+            this.dcOffetUpDown.Value = new decimal(new int[] {
+            1,
+            0,
+            0,
+            65536});
+            this.dcOffetUpDown.Scroll += new System.Windows.Forms.ScrollEventHandler(this.dcOffetUpDown_Scroll);
+            // 
+            // amplitudeUpDown
+            // 
+            this.amplitudeUpDown.DecimalPlaces = 1;
+            this.amplitudeUpDown.Increment = new decimal(new int[] {
+            1,
+            0,
+            0,
+            65536});
+            this.amplitudeUpDown.Location = new System.Drawing.Point(9, 22);
+            this.amplitudeUpDown.Maximum = new decimal(new int[] {
+            10,
+            0,
+            0,
+            0});
+            this.amplitudeUpDown.Minimum = new decimal(new int[] {
+            1,
+            0,
+            0,
+            65536});
+            this.amplitudeUpDown.Name = "amplitudeUpDown";
+            this.amplitudeUpDown.Size = new System.Drawing.Size(64, 20);
+            this.amplitudeUpDown.TabIndex = 4;
+            this.amplitudeUpDown.Value = new decimal(new int[] {
+            1,
+            0,
+            0,
+            65536});
+            this.amplitudeUpDown.Scroll += new System.Windows.Forms.ScrollEventHandler(this.amplitudeUpDown_Scroll);
+            // 
+            // dcOffsetLabel
+            // 
+            this.dcOffsetLabel.AutoSize = true;
+            this.dcOffsetLabel.Location = new System.Drawing.Point(6, 57);
+            this.dcOffsetLabel.Name = "dcOffsetLabel";
+            this.dcOffsetLabel.Size = new System.Drawing.Size(53, 13);
+            this.dcOffsetLabel.TabIndex = 5;
+            this.dcOffsetLabel.Text = "DC Offset";
+            // 
+            // amplitudeLabel
+            // 
+            this.amplitudeLabel.AutoSize = true;
+            this.amplitudeLabel.Location = new System.Drawing.Point(6, 6);
+            this.amplitudeLabel.Name = "amplitudeLabel";
+            this.amplitudeLabel.Size = new System.Drawing.Size(53, 13);
+            this.amplitudeLabel.TabIndex = 6;
+            this.amplitudeLabel.Text = "Amplitude";
+            // 
+            // tabControl1
+            // 
+            this.tabControl1.Controls.Add(this.tabPage1);
+            this.tabControl1.Controls.Add(this.tabPage2);
+            this.tabControl1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tabControl1.Location = new System.Drawing.Point(3, 16);
+            this.tabControl1.Name = "tabControl1";
+            this.tabControl1.SelectedIndex = 0;
+            this.tabControl1.Size = new System.Drawing.Size(194, 256);
+            this.tabControl1.TabIndex = 3;
+            // 
+            // tabPage1
+            // 
+            this.tabPage1.Controls.Add(this.typeListBox);
+            this.tabPage1.Location = new System.Drawing.Point(4, 22);
+            this.tabPage1.Name = "tabPage1";
+            this.tabPage1.Padding = new System.Windows.Forms.Padding(3);
+            this.tabPage1.Size = new System.Drawing.Size(186, 230);
+            this.tabPage1.TabIndex = 0;
+            this.tabPage1.Text = "tabPage1";
+            this.tabPage1.UseVisualStyleBackColor = true;
+            // 
+            // tabPage2
+            // 
+            this.tabPage2.Controls.Add(this.label3);
+            this.tabPage2.Controls.Add(this.exponentTrackBar);
+            this.tabPage2.Controls.Add(this.exponentUpDown);
+            this.tabPage2.Controls.Add(this.freqLabel);
+            this.tabPage2.Controls.Add(this.freqTrackBar);
+            this.tabPage2.Controls.Add(this.freqUpDown);
+            this.tabPage2.Controls.Add(this.dcOffsetLabel);
+            this.tabPage2.Controls.Add(this.amplitudeLabel);
+            this.tabPage2.Controls.Add(this.dcOffsetTrackBar);
+            this.tabPage2.Controls.Add(this.amplitudeUpDown);
+            this.tabPage2.Controls.Add(this.amplitudeTrackBar);
+            this.tabPage2.Controls.Add(this.dcOffetUpDown);
+            this.tabPage2.Location = new System.Drawing.Point(4, 22);
+            this.tabPage2.Name = "tabPage2";
+            this.tabPage2.Padding = new System.Windows.Forms.Padding(3);
+            this.tabPage2.Size = new System.Drawing.Size(186, 230);
+            this.tabPage2.TabIndex = 1;
+            this.tabPage2.Text = "tabPage2";
+            this.tabPage2.UseVisualStyleBackColor = true;
+            // 
+            // freqLabel
+            // 
+            this.freqLabel.AutoSize = true;
+            this.freqLabel.Location = new System.Drawing.Point(6, 108);
+            this.freqLabel.Name = "freqLabel";
+            this.freqLabel.Size = new System.Drawing.Size(50, 13);
+            this.freqLabel.TabIndex = 9;
+            this.freqLabel.Text = "Freq (Hz)";
+            // 
+            // freqTrackBar
+            // 
+            this.freqTrackBar.Location = new System.Drawing.Point(76, 108);
+            this.freqTrackBar.Name = "freqTrackBar";
+            this.freqTrackBar.Size = new System.Drawing.Size(104, 45);
+            this.freqTrackBar.TabIndex = 7;
+            this.freqTrackBar.TickStyle = System.Windows.Forms.TickStyle.Both;
+            // 
+            // freqUpDown
+            // 
+            this.freqUpDown.Location = new System.Drawing.Point(9, 124);
+            this.freqUpDown.Name = "freqUpDown";
+            this.freqUpDown.Size = new System.Drawing.Size(65, 20);
+            this.freqUpDown.TabIndex = 8;
+            // 
+            // label3
+            // 
+            this.label3.AutoSize = true;
+            this.label3.Location = new System.Drawing.Point(6, 159);
+            this.label3.Name = "label3";
+            this.label3.Size = new System.Drawing.Size(52, 13);
+            this.label3.TabIndex = 12;
+            this.label3.Text = "Exponent";
+            // 
+            // exponentTrackBar
+            // 
+            this.exponentTrackBar.Location = new System.Drawing.Point(76, 159);
+            this.exponentTrackBar.Name = "exponentTrackBar";
+            this.exponentTrackBar.Size = new System.Drawing.Size(104, 45);
+            this.exponentTrackBar.TabIndex = 10;
+            this.exponentTrackBar.TickStyle = System.Windows.Forms.TickStyle.Both;
+            // 
+            // exponentUpDown
+            // 
+            this.exponentUpDown.Location = new System.Drawing.Point(9, 175);
+            this.exponentUpDown.Name = "exponentUpDown";
+            this.exponentUpDown.Size = new System.Drawing.Size(65, 20);
+            this.exponentUpDown.TabIndex = 11;
+            // 
+            // VirtualSignalGeneratorGUI
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Name = "VirtualSignalGeneratorGUI";
+            this.groupBox1.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.dcOffsetTrackBar)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.amplitudeTrackBar)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.dcOffetUpDown)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.amplitudeUpDown)).EndInit();
+            this.tabControl1.ResumeLayout(false);
+            this.tabPage1.ResumeLayout(false);
+            this.tabPage2.ResumeLayout(false);
+            this.tabPage2.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.freqTrackBar)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.freqUpDown)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.exponentTrackBar)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.exponentUpDown)).EndInit();
+            this.ResumeLayout(false);
+
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,10 @@
+namespace Engine3D.Primitives
+{
+    class Sprite
+    {
+        public Sprite()
+        {
+
+        }
+    }
+}

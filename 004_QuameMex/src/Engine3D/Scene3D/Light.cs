@@ -1,0 +1,17 @@
+using Engine3D;
+using System.Drawing;
+
+namespace Engine3D
+{
+	public abstract class Light : Object3D
+	{
+		protected VertexStruct direction;
+		protected Color ambientColor = Color.White;
+		protected Color diffuseColor = Color.White;
+		protected LightType lightType = LightType.Directional;
+		protected EmittedLight emittedLight = EmittedLight.Diffuse;
+		protected float range = float.MaxValue;
+
+		protected int nbCamera = 0;
+	}
+}

@@ -1,0 +1,3 @@
+namespace Elements{
+	public delegate void RessourceChangedHandler(IElement sender, string ressource);
+}

@@ -1,0 +1,4 @@
+namespace Elements
+{
+    public delegate void NewRessourceHandler(IResponse m, IPort sender);
+}

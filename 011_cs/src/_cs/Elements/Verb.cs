@@ -1,0 +1,10 @@
+namespace Elements
+{
+    // Describes the variables that are potentially send from A to B
+    public enum Verb
+    {
+        GET = 1,
+        POST = 2,
+        PUT = 3,
+    }
+}

@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+using Driver;
+using Elements;
+
+namespace VirtualSignalGeneratorDriver.GUI {
+    public partial class VirtualSignalGeneratorGUI : DriverControl {
+
+        private VirtualSignalGenerator owner;
+        private bool inhibit = false;
+        private float dcOffset;
+        private float lowRef;
+        private float upRef;
+
+        public VirtualSignalGeneratorGUI(VirtualSignalGenerator owner) {
+            InitializeComponent();
+
+            this.Owner = owner;
+            typeListBox.Items.AddRange(
+                new Object[] {SignalType.Constant,
+                    SignalType.Random,
+                    SignalType.Ramp,
+                    SignalType.Sine});
+        }
+
+        public VirtualSignalGenerator Owner {
+            get { return owner; }
+            set {
+                if (owner != null) {
+                    owner.RessourceChanged -= OwnerRessourceChanged;
+                }
+
+                owner = value;
+                owner.RessourceChanged += OwnerRessourceChanged;
+
+                foreach (RessourceHandler rh in owner.RessourceHandlers)
+                    OwnerRessourceChanged(owner, rh.RessourceName);
+            }
+        }
+
+        private void OwnerRessourceChanged(IElement sender, string ressource) {
+            inhibit = true;
+            switch (ressource) {
+                case "LowerReference":
+                    amplitudeUpDown.Value = (Decimal)(owner.UpperReference - owner.LowerReference);
+                    amplitudeTrackBar.Value = (Int32)(amplitudeUpDown.Value * 10);
+                    break;
+                case "UpperReference":
+                    amplitudeUpDown.Value = (Decimal)(owner.UpperReference - owner.LowerReference);
+                    amplitudeTrackBar.Value = (Int32)(amplitudeUpDown.Value * 10);
+                    break;
+                case "SignalType":
+                    typeListBox.SelectedItem = owner.SignalType;
+                    break;
+            }
+            inhibit = false;
+        }
+
+        private void UpdateReferences() {
+            owner.LowerReference = lowRef + dcOffset;
+            owner.UpperReference = dcOffset + upRef;
+        }
+
+        private void dcOffetUpDown_Scroll(object sender, ScrollEventArgs e) {
+            dcOffset = (Single) dcOffetUpDown.Value;
+            UpdateReferences();
+        }
+
+        private void dcOffsetTrackBar_Scroll(object sender, EventArgs e) {
+            dcOffset = dcOffsetTrackBar.Value / 10.0f;
+            UpdateReferences();
+        }
+        private void amplitudeTrackBar_Scroll(object sender, EventArgs e) {
+            lowRef = -(amplitudeTrackBar.Value / 20.0f);
+            upRef = amplitudeTrackBar.Value / 20.0f;
+            UpdateReferences();
+        }
+
+        private void amplitudeUpDown_Scroll(object sender, ScrollEventArgs e) {
+            lowRef = -((Single) amplitudeUpDown.Value / 2.0f);
+            upRef = (Single)amplitudeUpDown.Value / 2.0f;
+            UpdateReferences();
+        }
+
+        private void typeListBox_Click(object sender, EventArgs e) {
+            owner.SignalType = (SignalType) typeListBox.SelectedItem;
+        }
+    }
+}
