@@ -403,7 +403,8 @@ namespace DataSetTypes
 		{
 			object[] blocks = new object[count];
 			byte[] buffer = new byte[blockSize * count];
-			data.Read(buffer, blockPosition / blockSize, buffer.Length);
+			data.Position = blockPosition * blockSize;
+			data.Read(buffer, 0, buffer.Length);
 			for(int index = 0; index < count; index++)
 			{
 				switch(blockSize)
