@@ -463,6 +463,7 @@ namespace Math32.LinearAlgebra {
             f = -l * d * b;
             g = l;
 
+            mat.m = new float[4, 4];
             mat[0, 0] = h[0, 0]; mat[0, 1] = h[0, 1]; mat[0, 2] = k[0, 0]; mat[0, 3] = k[0, 1];
             mat[1, 0] = h[1, 0]; mat[1, 1] = h[1, 1]; mat[1, 2] = k[1, 0]; mat[1, 3] = k[1, 1];
             mat[2, 0] = f[0, 0]; mat[2, 1] = f[0, 1]; mat[2, 2] = g[0, 0]; mat[2, 3] = g[0, 1];
