@@ -1,5 +1,10 @@
+using System.Collections.Generic;
 using System.Threading;
+using System.Windows.Forms;
+using Driver;
 using Elements;
+using Elements.Diagnostic;
+using URLServer;
 using Xunit;
 
 public class ValueElement : Element
@@ -7,6 +12,31 @@ public class ValueElement : Element
     public ValueElement(string name) : base(name) { }
     public object Value { get; set; }
     public Port Port { get { return controlPort; } }
+
+    // Sends a request from this element's port to a ressource of another port
+    public void Send(IPort to, string ressource, Verb verb, params object[] args)
+    {
+        URL target = to.URL;
+        target.Ressource = ressource;
+        URL sender = Port.URL;
+        sender.Ressource = "Value";
+        Port.SendRequest(new Request(target, args, sender, verb));
+    }
+}
+
+public class RecordingElement : Element
+{
+    public URL[] Added, Lost;
+    public bool ElementDisposed;
+    public RecordingElement() : base("Recorder") { }
+    public override void NewRessources(URL[] newRessources) { Added = newRessources; }
+    public override void RessourcesLost(URL[] lostRessources) { Lost = lostRessources; }
+    protected override void DisposeElement() { ElementDisposed = true; }
+}
+
+public class TestDriver : AbstractDriver
+{
+    public TestDriver() : base("TestDriver") { }
 }
 
 public class ElementsTests
@@ -48,5 +78,113 @@ public class ElementsTests
         target.Ressource = "Dispose";
         caller.Port.SendRequest(new Request(target, null, caller.Port.URL, Verb.PUT));
         Assert.True(disposed);
+    }
+
+    [Fact]
+    public void HandlerMadeOnAPortAnswersGetAndPut()
+    {
+        ValueElement server = new ValueElement("Server");
+        ValueElement client = new ValueElement("Client");
+        new AttributeRessourceHandler("Value", server.Port);
+        client.Port.AddRessourceHandler(new AttributeRessourceHandler("Value", client));
+        server.Value = 3;
+        client.Send(server.Port, "Value", Verb.GET);
+        Assert.Equal(3, client.Value);
+        client.Send(server.Port, "Value", Verb.PUT, 5);
+        Assert.Equal(5, server.Value);
+        Assert.Single(server.RessourceHandlers);
+        Assert.Equal("/Server/ControlPort/Value", server.Port.AvailableRessources[3].FullURL);
+    }
+
+    [Fact]
+    public void AdvertiseReachesListenersAndRaisesRessourceChanged()
+    {
+        ValueElement source = new ValueElement("Source");
+        ValueElement sink = new ValueElement("Sink");
+        RessourceHandler handler = new AttributeRessourceHandler("Value", source.Port);
+        sink.Port.AddRessourceHandler(new AttributeRessourceHandler("Value", sink));
+        sink.Port.Listen(source.Port, "Value", "Value");
+        List<string> changed = new List<string>();
+        source.RessourceChanged += delegate(IElement sender, string ressource) { changed.Add(ressource); };
+        handler.Advertise(9);
+        Assert.Equal(9, sink.Value);
+        source.Value = 11;
+        handler.Advertise();
+        Assert.Equal(11, sink.Value);
+        Assert.Equal(new[] { "Value", "Value" }, changed);
+    }
+
+    [Fact]
+    public void DriverStartsAndStopsThroughItsControlPort()
+    {
+        TestDriver driver = new TestDriver();
+        ValueElement controller = new ValueElement("Controller");
+        controller.Port.AddRessourceHandler(new AttributeRessourceHandler("Value", controller));
+        controller.Send(driver.ControlPort, "State", Verb.PUT, States.STARTED);
+        Assert.Equal(States.STARTED, driver.State);
+        controller.Send(driver.ControlPort, "Stop", Verb.PUT);
+        Assert.Equal(States.STOPPED, driver.State);
+        controller.Send(driver.ControlPort, "Start", Verb.PUT);
+        controller.Send(driver.ControlPort, "State", Verb.GET);
+        Assert.Equal(States.STARTED, controller.Value);
+    }
+
+    [Fact]
+    public void ServerRegistersSearchesAndAdvertisesURLs()
+    {
+        Server server = new Server("URLServer");
+        ValueElement client = new ValueElement("Client");
+        ValueElement added = new ValueElement("Added");
+        ValueElement removed = new ValueElement("Removed");
+        added.Port.AddRessourceHandler(new AttributeRessourceHandler("Value", added));
+        removed.Port.AddRessourceHandler(new AttributeRessourceHandler("Value", removed));
+        added.Port.Listen(server.URLRegisterOutput, "LastAddedURLs", "Value");
+        removed.Port.Listen(server.URLRegisterOutput, "LastRemovedURLs", "Value");
+        URL sample = new URL("Generator", "Output", "Sample", null);
+        URL other = new URL("Scope", "Output", "ChannelOutput", null);
+        client.Send(server.URLRegisterInput, "RegisterURLs", Verb.PUT, (object)new URL[] { sample, other });
+        Assert.Equal(new[] { sample }, server.SearchRessource("Sample"));
+        Assert.Equal(new[] { sample, other }, added.Value);
+        client.Send(server.URLRegisterInput, "UnRegisterURLs", Verb.PUT, (object)new URL[] { sample });
+        Assert.Equal(new[] { sample }, removed.Value);
+        Assert.Empty(server.SearchRessource("Sample"));
+    }
+
+    [Fact]
+    public void ElementListeningToTheServerReachesNewRessourcesAndRessourcesLost()
+    {
+        Server server = new Server("URLServer");
+        RecordingElement element = new RecordingElement();
+        element.ControlPort.Listen(server.URLRegisterOutput, "LastAddedURLs", "NewRessources");
+        element.ControlPort.Listen(server.URLRegisterOutput, "LastRemovedURLs", "RessourcesLost");
+        URL sample = new URL("Generator", "Output", "Sample", null);
+        server.RegisterURLs(sample);
+        Assert.Equal(new[] { sample }, element.Added);
+        server.UnRegisterURLs(sample);
+        Assert.Equal(new[] { sample }, element.Lost);
+    }
+
+    [Fact]
+    public void DisposeElementRunsOnDispose()
+    {
+        RecordingElement element = new RecordingElement();
+        element.Dispose();
+        Assert.True(element.ElementDisposed);
+    }
+
+    [Fact]
+    public void DiagnosticModuleShowsTheMessagesOfAnElementInDiagnosticMode()
+    {
+        ValueElement element = new ValueElement("Observed");
+        ValueElement client = new ValueElement("Client");
+        element.Port.AddRessourceHandler(new AttributeRessourceHandler("Value", element));
+        DiagnosticModule module = new DiagnosticModule();
+        module.Ports.Find(p => p.PortName == "DiagnosticInfoPort").Listen(element.DiagnosticPort, "DiagnosticData", "*");
+        element.DiagnosticMode = true;
+        client.Send(element.Port, "Value", Verb.PUT, 1);
+        TextBox text = (TextBox)module.Controls["diagTextBox"];
+        for (int i = 0; i < 100 && text.Text == ""; i++)
+            Thread.Sleep(20);
+        Assert.Contains("Target: /Observed/ControlPort/Value", text.Text);
     }
 }

@@ -8,7 +8,7 @@ using DataSetTypes;
 
 namespace sndCrdInDrv.Test
 {
-    public class DriverTestControlGUI : ControlElement
+    public class DriverTestControlGUI : ElementControl
     {
         protected Port sampleSinkPort;
 

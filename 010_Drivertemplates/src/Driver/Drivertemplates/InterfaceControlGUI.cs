@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 namespace DeviceDriver
 {
-    public class InterfaceControlGUI: ControlElement
+    public class InterfaceControlGUI: ElementControl
     {
         #region C'tor / D'tor
 

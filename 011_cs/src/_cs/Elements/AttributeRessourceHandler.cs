@@ -23,6 +23,13 @@ namespace Elements
             ressourceName = ressource.Name;
         }
 
+        // The owner is the element of the ports, the handler is registered on each port
+        public AttributeRessourceHandler(string name, params IPort[] ports)
+            : this(name, ports[0].Owner)
+        {
+            Register(ports);
+        }
+
         protected override bool Invoke(IResponse response)
         {
             // Remember, everything you receive is

@@ -21,6 +21,12 @@ namespace Elements
         // to list all connections to one specific module.
         protected List<IPort> ports = new List<IPort>();
 
+        // All RessourceHandlers made on the ports of this element
+        protected List<RessourceHandler> ressourceHandlers = new List<RessourceHandler>();
+
+        // Raised when a ressource of this element is advertised
+        public event RessourceChangedHandler RessourceChanged;
+
         // Threadhandling
         private Thread ressourceHandlingThread;
         protected object ressourceHandlingLock = new object();
@@ -46,6 +52,8 @@ namespace Elements
             controlPort = new Port(this, "ControlPort");
             ports.Add(controlPort);
             controlPort.AddRessourceHandler(new OperationRessourceHandler("Dispose", this));
+            controlPort.AddRessourceHandler(new OperationRessourceHandler("NewRessources", this));
+            controlPort.AddRessourceHandler(new OperationRessourceHandler("RessourcesLost", this));
 
 
             diagnosticPort = new Port(this, "DiagnosticPort");
@@ -66,6 +74,7 @@ namespace Elements
             {
                 if (dispose)
                 {
+                    DisposeElement();
 
                     // Dispose all open ports
                     foreach (IPort p in ports)
@@ -109,6 +118,33 @@ namespace Elements
         public virtual IPort DiagnosticPort
         {
             get { return diagnosticPort; }
+        }
+
+        public virtual List<RessourceHandler> RessourceHandlers
+        {
+            get { return ressourceHandlers; }
+        }
+
+        // Called with the URLs a locator has added, when the ControlPort listens to its LastAddedURLs
+        public virtual void NewRessources(URL[] newRessources)
+        {
+        }
+
+        // Called with the URLs a locator has removed, when the ControlPort listens to its LastRemovedURLs
+        public virtual void RessourcesLost(URL[] lostRessources)
+        {
+        }
+
+        // Releases what a derived element holds, called when the element is disposed
+        protected virtual void DisposeElement()
+        {
+        }
+
+        // Called by the RessourceHandlers of this element when they advertise
+        internal void OnRessourceChanged(string ressource)
+        {
+            if (RessourceChanged != null)
+                RessourceChanged(this, ressource);
         }
 
         // This function is only called internally by the ports that are owned by this

@@ -12,6 +12,12 @@ namespace Elements
         // Returns the URL$ of this Port
         URL URL { get; }
 
+        // The element containing this Port
+        IElement Owner { get; }
+
+        // The URLs of the ressources handled on this Port
+        URL[] AvailableRessources { get; }
+
 
         // Public dispose method. Is used to supress the class finalizer because 
         // all references are managed and disposed when the Elements host is disposed.
@@ -25,6 +31,9 @@ namespace Elements
 
         // Sends a Response message, with the given data to all ports that listen to the given ressource
         void AdvertiseRessource(string ressource, object[] data);
+
+        // Sends a Response message with a single value
+        void AdvertiseRessource(string ressource, object data);
 
         // That should be caled from by the Requestsender to call the desired method
         void HandleRequest(IRequest r);

@@ -17,6 +17,13 @@ namespace Elements
             ressourceName = ressource.Name;
         }
 
+        // The owner is the element of the ports, the handler is registered on each port
+        public OperationRessourceHandler(string name, params IPort[] ports)
+            : this(name, ports[0].Owner)
+        {
+            Register(ports);
+        }
+
         protected override void Call(object[] args)
         {
             ressource.Invoke(owner, args);

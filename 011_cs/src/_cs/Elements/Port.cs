@@ -72,6 +72,24 @@ namespace Elements
             get { return url; }
         }
 
+        // The element containing this Port
+        public IElement Owner
+        {
+            get { return owner; }
+        }
+
+        // The URLs of the ressources handled on this Port
+        public URL[] AvailableRessources
+        {
+            get
+            {
+                List<URL> urls = new List<URL>();
+                foreach (RessourceHandler resh in ressourceHandlers)
+                    urls.Add(new URL(url.Module, portName, resh.RessourceName, this));
+                return urls.ToArray();
+            }
+        }
+
         // Returns all recievers of this Port
         public List<IResponse> Listeners
         {
@@ -169,6 +187,12 @@ namespace Elements
                 sender.Ressource = sendingRessource;
                 SendRequest(new Request(target, args, sender, verb));
             }
+        }
+
+        // Sends a Response message with a single value
+        public virtual void AdvertiseRessource(string ressource, object data)
+        {
+            AdvertiseRessource(ressource, new object[] { data });
         }
 
         // That should be caled from by the V-Object to call the desired method

@@ -15,6 +15,7 @@ namespace Elements
         protected string ressourceName;
         protected IMessage lastMessage; // Holds the value of the last message delivered to that handler for deferred Invocation
         protected object owner;
+        protected IPort[] ports = new IPort[0]; // The ports this handler is registered on
 
         // Contains the specific RessourceCall when derfered called
         protected abstract void Call(object[] args);
@@ -30,6 +31,27 @@ namespace Elements
         public RessourceHandler(object owner)
         {
             this.owner = owner;
+        }
+
+        // Registers this handler on the ports and with the element that owns them
+        protected void Register(IPort[] ports)
+        {
+            this.ports = ports;
+            foreach (IPort p in ports)
+                p.AddRessourceHandler(this);
+            ((Element)owner).RessourceHandlers.Add(this);
+        }
+
+        // Sends the data (with no data, the current value) to all listeners of this ressource on its ports
+        public virtual void Advertise(params object[] data)
+        {
+            if (data.Length == 0)
+                data = new object[] { Get(null) };
+            foreach (IPort p in ports)
+                p.AdvertiseRessource(ressourceName, data);
+            Element element = owner as Element;
+            if (element != null)
+                element.OnRessourceChanged(ressourceName);
         }
 
         // The Name of the adressed Ressource

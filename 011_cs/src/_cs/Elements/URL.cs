@@ -11,6 +11,7 @@ namespace Elements
         string port;    // The Port name
         string ressource; // THe ressource that should be called or changed
         IPort device;    // to what port does this URL belong (can be null if it doesnt belong to an application)
+        bool isValid;    // false for an empty URL, that points to no ressource
 
         public URL(string url, IPort device)
         {
@@ -19,6 +20,7 @@ namespace Elements
             port = "";
             ressource = "";
             this.device = device;
+            isValid = true;
             AssembleURL(url);
         }
 
@@ -29,6 +31,7 @@ namespace Elements
             this.port = port;
             this.ressource = ressource;
             this.device = device;
+            isValid = true;
             AssembleURL();
         }
 
@@ -73,6 +76,13 @@ namespace Elements
         {
             set { ressource = value; AssembleURL(); }
             get { return ressource; }
+        }
+
+        // Whether this URL points to a ressource
+        public bool IsValid
+        {
+            set { isValid = value; }
+            get { return isValid; }
         }
 
         //Returns the device, witch is associated witth this URL 

@@ -6,5 +6,7 @@ namespace Elements
         GET = 1,
         POST = 2,
         PUT = 3,
+        Get = GET, // reads a value
+        Set = PUT, // sets a value
     }
 }

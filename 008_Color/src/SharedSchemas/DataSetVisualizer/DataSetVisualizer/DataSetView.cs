@@ -129,7 +129,7 @@ namespace DataSetVisualizer
 		/// <param name="name">Name of the Element</param>
 		public DataSetView(string name):base(name)
 		{
-			this.ElementName = name;
+			this.moduleName = name;
 			
 			// init axes
 			InitializeAxes();
