@@ -13,6 +13,13 @@ public class ValueElement : Element
     public object Value { get; set; }
     public Port Port { get { return controlPort; } }
 
+    // Takes into Value what the port advertises on the ressource
+    public void ListenTo(IPort port, string ressource)
+    {
+        Port.AddRessourceHandler(new AttributeRessourceHandler("Value", this));
+        Port.Listen(port, ressource, "Value");
+    }
+
     // Sends a request from this element's port to a ressource of another port
     public void Send(IPort to, string ressource, Verb verb, params object[] args)
     {
@@ -46,8 +53,7 @@ public class ElementsTests
     {
         ValueElement source = new ValueElement("Source");
         ValueElement sink = new ValueElement("Sink");
-        sink.Port.AddRessourceHandler(new AttributeRessourceHandler("Value", sink));
-        sink.Port.Listen(source.Port, "Out", "Value");
+        sink.ListenTo(source.Port, "Out");
         source.Port.AdvertiseRessource("Out", new object[] { 42 });
         Assert.Equal(42, sink.Value);
         source.Port.AdvertiseRessource("Other", new object[] { 43 });
@@ -102,8 +108,7 @@ public class ElementsTests
         ValueElement source = new ValueElement("Source");
         ValueElement sink = new ValueElement("Sink");
         RessourceHandler handler = new AttributeRessourceHandler("Value", source.Port);
-        sink.Port.AddRessourceHandler(new AttributeRessourceHandler("Value", sink));
-        sink.Port.Listen(source.Port, "Value", "Value");
+        sink.ListenTo(source.Port, "Value");
         List<string> changed = new List<string>();
         source.RessourceChanged += delegate(IElement sender, string ressource) { changed.Add(ressource); };
         handler.Advertise(9);
@@ -136,10 +141,8 @@ public class ElementsTests
         ValueElement client = new ValueElement("Client");
         ValueElement added = new ValueElement("Added");
         ValueElement removed = new ValueElement("Removed");
-        added.Port.AddRessourceHandler(new AttributeRessourceHandler("Value", added));
-        removed.Port.AddRessourceHandler(new AttributeRessourceHandler("Value", removed));
-        added.Port.Listen(server.URLRegisterOutput, "LastAddedURLs", "Value");
-        removed.Port.Listen(server.URLRegisterOutput, "LastRemovedURLs", "Value");
+        added.ListenTo(server.URLRegisterOutput, "LastAddedURLs");
+        removed.ListenTo(server.URLRegisterOutput, "LastRemovedURLs");
         URL sample = new URL("Generator", "Output", "Sample", null);
         URL other = new URL("Scope", "Output", "ChannelOutput", null);
         client.Send(server.URLRegisterInput, "RegisterURLs", Verb.PUT, (object)new URL[] { sample, other });

@@ -191,6 +191,7 @@ namespace SignalProcessing
             // if no trigger position could be found exit the method and return null
             if (triggerIndex == -1)
                 return null;
+            triggerIndex -= 2; // the loop compares the samples j-3 and j-2
 
             // calculate how many samples are necessary before and after the trigger point
             int preTriggerSamples = (int)(preTriggerRatio * signal.BlocksLength);
@@ -205,7 +206,7 @@ namespace SignalProcessing
             if (signal.Lock(20))
             {
                 // Copy the needed part of the input signal to output
-                signal.ReadBytes(triggerIndex * signal.BlockSize - preTriggerSamples, (result.Length - 1)).CopyTo(result, 0);
+                signal.ReadBytes(triggerIndex * signal.BlockSize - preTriggerSamples, result.Length).CopyTo(result, 0);
                 signal.Unlock();
             }
             else

@@ -173,7 +173,7 @@ namespace VirtualSignalGeneratorDriver {
 		}
 
 		public virtual void TimerCallBack(Object state) {
-			if (!(this.State.Equals (Driver.States.CONNECTED))) {
+			if (!(this.State.Equals (Driver.States.STARTED))) {
 				return;
 			}
 

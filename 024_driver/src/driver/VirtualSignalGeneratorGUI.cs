@@ -19,10 +19,10 @@ namespace VirtualSignalGeneratorDriver.GUI {
 
             this.Owner = owner;
             typeListBox.Items.AddRange(
-                new Object[] {SignalType.Constant,
-                    SignalType.Random,
-                    SignalType.Ramp,
-                    SignalType.Sine});
+                new Object[] {SignalType.SINE,
+                    SignalType.COSINE,
+                    SignalType.SQUARE,
+                    SignalType.TRIANGLE});
         }
 
         public VirtualSignalGenerator Owner {

@@ -1,0 +1,176 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DataSetTypes;
+using Elements;
+using SignalProcessing;
+using SignalProcessing.GUI;
+using SimpleScope;
+using VirtualSignalGeneratorDriver;
+using VirtualSignalGeneratorDriver.GUI;
+using Xunit;
+
+public class SignalChainTests
+{
+    static DataSet Signal(byte[] samples)
+    {
+        return new DataSet(samples, new Parameter<float>(100, 0, "Seconds"), new Parameter<float>(1, -1, "Volts"), 1);
+    }
+
+    // Waits until the condition holds, at most two seconds
+    static bool Eventually(Func<bool> condition)
+    {
+        for (int i = 0; i < 100 && !condition(); i++)
+            Thread.Sleep(20);
+        return condition();
+    }
+
+    static T Find<T>(Control gui, string name) where T : Control
+    {
+        return (T)gui.Controls.Find(name, true)[0];
+    }
+
+    [Theory]
+    [InlineData(SignalType.SINE, new byte[] { 127, 216, 254, 216, 127, 37, 0, 37 })]
+    [InlineData(SignalType.COSINE, new byte[] { 254, 216, 127, 37, 0, 37, 126, 216 })]
+    [InlineData(SignalType.SQUARE, new byte[] { 0, 0, 0, 0, 255, 255, 255, 255 })]
+    [InlineData(SignalType.TRIANGLE, new byte[] { 0, 63, 127, 191, 255, 191, 127, 63 })]
+    public void GeneratorMakesEachWaveform(SignalType type, byte[] period)
+    {
+        VirtualSignalGenerator generator = new VirtualSignalGenerator();
+        generator.SamplesPerPeriod = 8;
+        generator.SignalType = type;
+        Assert.True(Eventually(() => generator.OutputSignal != null
+            && generator.OutputSignal.ReadBytes(0, 16).SequenceEqual(period.Concat(period))));
+    }
+
+    [Fact]
+    public void GeneratorPublishesOutputSignalOnlyWhileStarted()
+    {
+        VirtualSignalGenerator generator = new VirtualSignalGenerator();
+        ValueElement sink = new ValueElement("Sink");
+        sink.ListenTo(generator.OutputPort, "OutputSignal");
+        Thread.Sleep(300);
+        Assert.Null(sink.Value);
+        generator.Start();
+        Assert.True(Eventually(() => sink.Value is DataSet));
+        Assert.Equal(1000, ((DataSet)sink.Value).BufferLength);
+        generator.Stop();
+        Thread.Sleep(200);
+        sink.Value = null;
+        Thread.Sleep(300);
+        Assert.Null(sink.Value);
+    }
+
+    [Theory]
+    [InlineData(true, true, 64)]   // ramp 0, 2, 4 ... crosses 127 upwards between 126 and 128
+    [InlineData(false, false, 36)] // ramp 198, 196 ... crosses 127 downwards between 128 and 126
+    public void TriggerCutsTheWindowAtTheEdgeOfARamp(bool rising, bool risingEdge, int index)
+    {
+        byte[] samples = new byte[100];
+        for (int i = 0; i < 100; i++)
+            samples[i] = (byte)(rising ? 2 * i : 198 - 2 * i);
+        Trigger trigger = new Trigger("Trigger");
+        trigger.LevelRatio = 0.5f;
+        trigger.IsRisingEdge = risingEdge;
+        trigger.PreTriggerRatio = 0.1f;
+        DataSet output = trigger.ProcessSignal(Signal(samples));
+        int length = 10 + Math.Min(50, 100 - index);
+        Assert.Equal(samples.Skip(index - 10).Take(length), output.Buffer);
+        Assert.Equal(100f * length / 100, output.MasterParameter.Upper, 3);
+    }
+
+    [Theory]
+    [InlineData(true, 2)]
+    [InlineData(false, 24)]
+    public void TriggerFindsTheEdgesOfASine(bool risingEdge, int index)
+    {
+        byte[] samples = new byte[100];
+        for (int i = 0; i < 100; i++)
+            samples[i] = (byte)(127 + 127 * Math.Sin(2 * Math.PI * i / 50));
+        Trigger trigger = new Trigger("Trigger");
+        trigger.LevelRatio = 0.6f;
+        trigger.IsRisingEdge = risingEdge;
+        DataSet output = trigger.ProcessSignal(Signal(samples));
+        Assert.Equal(samples.Skip(index).Take(50), output.Buffer);
+    }
+
+    [Fact]
+    public void TriggerPassesThroughWhenDisabledAndGivesNothingWithoutCrossing()
+    {
+        Trigger trigger = new Trigger("Trigger");
+        trigger.LevelRatio = 0.5f;
+        DataSet flat = Signal(Enumerable.Repeat((byte)10, 100).ToArray());
+        Assert.Null(trigger.ProcessSignal(flat));
+        trigger.Enable = false;
+        Assert.Same(flat, trigger.ProcessSignal(flat));
+    }
+
+    [Fact]
+    public void PerformanceFilterSkipsAndDecimates()
+    {
+        PerformanceFilter filter = new PerformanceFilter("Filter");
+        filter.Skip = 1;
+        filter.Decimate = 2;
+        DataSet bytes = Signal(new byte[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 });
+        Assert.Null(filter.ProcessSignal(bytes));
+        Assert.Equal(new byte[] { 0, 2, 4, 6, 8 }, filter.ProcessSignal(bytes).Buffer);
+        DataSet words = new DataSet(new byte[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 }, 2);
+        Assert.Null(filter.ProcessSignal(words));
+        Assert.Equal(new byte[] { 0, 1, 4, 5 }, filter.ProcessSignal(words).Buffer);
+    }
+
+    [Fact]
+    public void ChannelDeliversTriggeredFramesOfItsGenerator()
+    {
+        Channel channel = new Channel();
+        ValueElement sink = new ValueElement("Sink");
+        sink.ListenTo(channel.ChannelOutputPort, "ChannelOutput");
+        sink.Send(channel.ControlPort, "Source", Verb.Set, 1);
+        Assert.True(Eventually(() => sink.Value is DataSet));
+        byte[] frame = ((DataSet)sink.Value).Buffer;
+        Assert.Equal(500, frame.Length);
+        Assert.Equal(0, frame[0]); // the default level 0 triggers where the sine touches 0
+        Assert.True(frame.Max() > 250);
+    }
+
+    [Fact]
+    public void TriggerGUISetsAndFollowsItsOwner()
+    {
+        Trigger trigger = new Trigger("Trigger");
+        TriggerGUI gui = new TriggerGUI(trigger);
+        Find<NumericUpDown>(gui, "levelNumericUpDown").Value = 40;
+        Assert.Equal(0.4f, trigger.LevelRatio, 3);
+        Assert.Equal(40, Find<TrackBar>(gui, "levelTrackBar").Value);
+        trigger.IsRisingEdge = false;
+        Assert.True(Find<RadioButton>(gui, "fallingRadioButton").Checked);
+    }
+
+    [Fact]
+    public void PerformanceFilterGUISetsAndFollowsItsOwner()
+    {
+        PerformanceFilter filter = new PerformanceFilter("Filter");
+        PerformanceFilterGUI gui = new PerformanceFilterGUI(filter);
+        Find<NumericUpDown>(gui, "skipIntervalUpDown").Value = 3;
+        Assert.Equal(3u, filter.Skip);
+        filter.Decimate = 4;
+        Assert.Equal(4, Find<NumericUpDown>(gui, "decimateIntervalUpDown").Value);
+    }
+
+    [Fact]
+    public void VirtualSignalGeneratorGUISetsAndFollowsItsOwner()
+    {
+        VirtualSignalGenerator generator = new VirtualSignalGenerator();
+        VirtualSignalGeneratorGUI gui = new VirtualSignalGeneratorGUI(generator);
+        NumericUpDown amplitude = Find<NumericUpDown>(gui, "amplitudeUpDown");
+        Assert.Equal(2, amplitude.Value);
+        generator.UpperReference = 3;
+        Assert.Equal(4, amplitude.Value);
+        ListBox types = Find<ListBox>(gui, "typeListBox");
+        types.SelectedItem = SignalType.SQUARE;
+        gui.GetType().GetMethod("typeListBox_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(gui, new object[] { types, EventArgs.Empty });
+        Assert.Equal(SignalType.SQUARE, generator.SignalType);
+    }
+}
