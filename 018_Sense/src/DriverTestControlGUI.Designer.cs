@@ -104,7 +104,7 @@ namespace sndCrdInDrv.Test
             interfacePort.AddRessourceHandler(
                 new OperationRessourceHandler("DisplaySampleInfo", this));
         }
-        public void DisplaySampleInfo()
+        public void DisplaySampleInfo(DataSet sample)
         {
             UpdateDiagInfo("Sample received at " +
                 DateTime.Now.ToString());

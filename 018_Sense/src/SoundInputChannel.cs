@@ -210,7 +210,7 @@ namespace sndCrdInDrv
             }
             return
                 new AnalogDataSet(
-                    s.sample,(float)outputRate,(ushort)1,//make single channel
+                    buffer,(float)outputRate,(ushort)1,//make single channel
                     +0.7F,-0.7F);//hardcoded stuff needed. We're guessing here!
         }
         #endregion

@@ -3,7 +3,7 @@ using Elements;
 
 namespace DeviceDriver
 {
-    public enum States { STARTED = 1, STOPPED = 2 }
+    public enum States { STARTED = 1, STOPPED = 2, Running = STARTED, Start = STARTED, Stopped = STOPPED, Pause = STOPPED }
     /// <summary>
     /// Provides basic template and interface for data interface driver classes
     /// </summary>
