@@ -19,14 +19,6 @@ public class SignalChainTests
         return new DataSet(samples, new Parameter<float>(100, 0, "Seconds"), new Parameter<float>(1, -1, "Volts"), 1);
     }
 
-    // Waits until the condition holds, at most two seconds
-    static bool Eventually(Func<bool> condition)
-    {
-        for (int i = 0; i < 100 && !condition(); i++)
-            Thread.Sleep(20);
-        return condition();
-    }
-
     static T Find<T>(Control gui, string name) where T : Control
     {
         return (T)gui.Controls.Find(name, true)[0];
@@ -42,7 +34,7 @@ public class SignalChainTests
         VirtualSignalGenerator generator = new VirtualSignalGenerator();
         generator.SamplesPerPeriod = 8;
         generator.SignalType = type;
-        Assert.True(Eventually(() => generator.OutputSignal != null
+        Assert.True(Wait.Until(() => generator.OutputSignal != null
             && generator.OutputSignal.ReadBytes(0, 16).SequenceEqual(period.Concat(period))));
     }
 
@@ -55,7 +47,7 @@ public class SignalChainTests
         Thread.Sleep(300);
         Assert.Null(sink.Value);
         generator.Start();
-        Assert.True(Eventually(() => sink.Value is DataSet));
+        Assert.True(Wait.Until(() => sink.Value is DataSet));
         Assert.Equal(1000, ((DataSet)sink.Value).BufferLength);
         generator.Stop();
         Thread.Sleep(200);
@@ -129,7 +121,7 @@ public class SignalChainTests
         ValueElement sink = new ValueElement("Sink");
         sink.ListenTo(channel.ChannelOutputPort, "ChannelOutput");
         sink.Send(channel.ControlPort, "Source", Verb.Set, 1);
-        Assert.True(Eventually(() => sink.Value is DataSet));
+        Assert.True(Wait.Until(() => sink.Value is DataSet));
         byte[] frame = ((DataSet)sink.Value).Buffer;
         Assert.Equal(500, frame.Length);
         Assert.Equal(0, frame[0]); // the default level 0 triggers where the sine touches 0

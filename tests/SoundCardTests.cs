@@ -40,15 +40,6 @@ public class SoundCardTests : IClassFixture<DriverTestWindow>
         this.fixture = fixture;
     }
 
-    static bool Eventually(Func<bool> condition)
-    {
-        for (int i = 0; i < 150 && !condition(); i++)
-        {
-            Application.DoEvents();
-            Thread.Sleep(20);
-        }
-        return condition();
-    }
 
     [Fact]
     public void EnumeratorFindsTheTwoChannelsOfTheDevice()
@@ -77,7 +68,7 @@ public class SoundCardTests : IClassFixture<DriverTestWindow>
             Assert.Equal(Bps.B_16Bits, bits.Value);
             Assert.Equal(1024u, size.Value);
             controller.Send(channel.SettingsPort, "Start", Verb.Set);
-            Assert.True(Eventually(() => samples.Value != null));
+            Assert.True(Wait.Until(() => samples.Value != null));
             Assert.Equal(1024, ((DataSet)samples.Value).BufferLength);
             Assert.Equal(Rates.R_22KHz, fixture.Driver.CurrentRate);
             Assert.Equal(Bps.B_16Bits, fixture.Driver.BitsPerSample);
@@ -100,7 +91,7 @@ public class SoundCardTests : IClassFixture<DriverTestWindow>
         ValueElement samples = new ValueElement("Samples");
         samples.ListenTo(channel.SamplePort, "Sample");
         controller.Send(channel.SettingsPort, "State", Verb.Set, States.STARTED);
-        Assert.True(Eventually(() => samples.Value != null));
+        Assert.True(Wait.Until(() => samples.Value != null));
         byte[] sample = ((DataSet)samples.Value).Buffer;
         Assert.Equal(512, sample.Length);
         // both channels carry the same tone: interleaved, every sample would stand twice
@@ -123,7 +114,7 @@ public class SoundCardTests : IClassFixture<DriverTestWindow>
         Assert.Equal(2, ((TreeView)panel.Controls["deviceTreeView"]).Nodes.Count);
         ((Button)columns[0].Controls["startButton"]).PerformClick();
         TextBox info = (TextBox)columns[0].Controls["diagInfoTextBox"];
-        Assert.True(Eventually(() => info.Text.Contains("Sample received")));
+        Assert.True(Wait.Until(() => info.Text.Contains("Sample received")));
         ((Button)columns[0].Controls["stopButton"]).PerformClick();
     }
 }
