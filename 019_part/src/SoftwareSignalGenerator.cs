@@ -36,7 +36,7 @@ namespace SoftSigGen
         private ISignalGenerator signal = new Sine();
         protected System.Type sampleType = typeof(Byte);
         protected Timer timer;
-        AutoResetEvent generateEvent = new AutoResetEvent(false);
+        AutoResetEvent generateEvent = new AutoResetEvent(true);
 
         private SignalType signalType = SignalType.NONE;
 
@@ -65,6 +65,7 @@ namespace SoftSigGen
             timer = new Timer(new TimerCallback(TimerCallBack));
             //start the timer immediately with the configured interval
             timer.Change(0, intervalMs);
+            new Thread(GenerateSignal) { IsBackground = true }.Start();
         }
 
         protected override void InitElement()
@@ -212,12 +213,12 @@ namespace SoftSigGen
 
         public override void Start()
         {
-            State = States.Running;
+            state = States.STARTED;
         }
 
         public override void Stop()
         {
-            State = States.Neutral;
+            state = States.STOPPED;
         }
         #endregion
 
@@ -256,7 +257,7 @@ namespace SoftSigGen
         public virtual void TimerCallBack(object state)
         {
 
-            if (State == States.Neutral)
+            if (State == States.STOPPED)
             {
                 return;//do nothing
             }

@@ -120,7 +120,7 @@ namespace SoundCardInputDriver {
     /// </summary>
     protected virtual void NewPcmSample(PcmSample sample) {
       lock (objectLock) {
-        if (state == States.DISABLED) { return; }
+        if (state == States.STOPPED) { return; }
       }
 
       lock (sampleLock) {
@@ -136,7 +136,7 @@ namespace SoundCardInputDriver {
 
     public override void Start() {
       lock (objectLock) {
-        state = States.ENABLED;
+        state = States.STARTED;
       }
       BitsPerSample = bitsPerSample;
       BufferSize = bufferSize;
@@ -146,7 +146,7 @@ namespace SoundCardInputDriver {
 
     public override void Stop() {
       lock (objectLock) {
-        state = States.DISABLED;
+        state = States.STOPPED;
       }
       owner.Stop();
     }

@@ -17,7 +17,7 @@ namespace SoundCardInputDriver {
     protected Thread waitingThread;
     protected PcmSample currentPcmSample;
 
-    protected States state = States.DISABLED;
+    protected States state = States.STOPPED;
     protected bool disposed = false;
 
     protected object objectLock = new object();
@@ -147,14 +147,14 @@ namespace SoundCardInputDriver {
       }
 
       StopAcquisition();
-      if (state == States.ENABLED) { StartAcquisition(); }
+      if (state == States.STARTED) { StartAcquisition(); }
     }
 
     public virtual void Start() {
-      if (state == States.ENABLED) {
+      if (state == States.STARTED) {
         return;
       }
-      state = States.ENABLED;
+      state = States.STARTED;
 
       UpdateAcquisitionParameters();
     }
@@ -190,18 +190,18 @@ namespace SoundCardInputDriver {
         notify.SetNotificationPositions(p);
 
         captureBuffer.Start(true);
-        state = States.ENABLED;
+        state = States.STARTED;
       }
     }
 
     public virtual void Stop() {
       foreach (SoundInputChannel s in registeredSoundInputChannels) {
-        if (s.State == States.ENABLED) {
+        if (s.State == States.STARTED) {
           return;
         }
       }
       lock (objectLock) {
-        state = States.DISABLED;
+        state = States.STOPPED;
       }
       StopAcquisition();
     }

@@ -130,7 +130,7 @@ namespace VirtualSignalGenerator.GUI {
             this.label3 = new System.Windows.Forms.Label();
             this.exponentTrackBar = new System.Windows.Forms.TrackBar();
             this.exponentUpDown = new System.Windows.Forms.NumericUpDown();
-            this.groupBox1.SuspendLayout();
+            this.controlGroupBox.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.dcOffsetTrackBar)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.amplitudeTrackBar)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.dcOffetUpDown)).BeginInit();
@@ -146,7 +146,7 @@ namespace VirtualSignalGenerator.GUI {
             // 
             // groupBox1
             // 
-            this.groupBox1.Controls.Add(this.tabControl1);
+            this.controlGroupBox.Controls.Add(this.tabControl1);
             // 
             // typeListBox
             // 
@@ -358,7 +358,7 @@ namespace VirtualSignalGenerator.GUI {
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Name = "VirtualSignalGeneratorGUI";
-            this.groupBox1.ResumeLayout(false);
+            this.controlGroupBox.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.dcOffsetTrackBar)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.amplitudeTrackBar)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.dcOffetUpDown)).EndInit();

@@ -44,7 +44,7 @@ namespace VirtualSignalGenerator
         private volatile DataSetTypes.AnalogDataSet outputSignal;
 
         protected System.Type sampleType = typeof(byte);
-        private AutoResetEvent generateEvent = new AutoResetEvent(false);
+        private AutoResetEvent generateEvent = new AutoResetEvent(true);
         private int intervalMs = 100;
         private int samplesPerPeriod = 100;
         private int periodLengthMs = 10;
@@ -57,6 +57,7 @@ namespace VirtualSignalGenerator
         {
             timer = new Timer(this.TimerCallBack);
             timer.Change(0, intervalMs);
+            new Thread(GenerateSignal) { IsBackground = true }.Start();
         }
 
         protected override void InitElement()
@@ -173,12 +174,12 @@ namespace VirtualSignalGenerator
 
         public override void Start()
         {
-            base.State = States.Starting;
+            base.state = States.STARTED;
         }
 
         public override void Stop()
         {
-            base.State = States.Stopping;
+            base.state = States.STOPPED;
         }
 
         private void GenerateSignal()
@@ -218,7 +219,7 @@ namespace VirtualSignalGenerator
 
         public virtual void TimerCallBack(Object state)
         {
-            if (this.State == States.Stopping)
+            if (this.State == States.STOPPED)
 			{
 				return;
 			}
