@@ -1,8 +1,8 @@
 using System;
 using System.Windows.Forms;
-using Engine3D.Primitives;
+using Math32.LinearAlgebra;
 
-namespace Engine3D.Primitives
+namespace Motr3D.Primitives
 {
 	public class Surface : Mesh
 	{
@@ -47,13 +47,13 @@ namespace Engine3D.Primitives
 			{
 				this.y = value;
 
-				if (value.Length == this.vertices.Length)
+				if (value.Length == this.Vertices.Length)
 				{
 					for (int i = 0; i < y.Rank; i++)
 					{
 						for (int j = 0; j < this.y.GetLength(0); j++)
 						{
-							this.vertices[i * this.z.GetLength(0) + j].y = this.y[i][j];
+							this.Vertices[i * this.z.GetLength(0) + j].y = this.y[i][j];
 						}
 					}
 				}
@@ -74,13 +74,13 @@ namespace Engine3D.Primitives
 			{
 				this.z = value;
 
-				if (value.Length == this.vertices.Length)
+				if (value.Length == this.Vertices.Length)
 				{
 					for (int i = 0; i < z.Rank; i++)
 					{
 						for (int j = 0; j < this.z.GetLength(0); j++)
 						{
-							this.vertices[i * this.z.GetLength(0) + j].z = this.z[i][j];
+							this.Vertices[i * this.z.GetLength(0) + j].z = this.z[i][j];
 						}
 					}
 				}
@@ -217,8 +217,8 @@ namespace Engine3D.Primitives
 
 
 
-			this.vertices = new VertexStruct[depth * shortestLength];
-			this.indices = new Int16[(depth - 1) * (shortestLength - 1) * 6];
+			Vertex[] vertices = new Vertex[depth * shortestLength];
+			Int16[] indices = new Int16[(depth - 1) * (shortestLength - 1) * 6];
 
 			for (int i = 0; i < depth; i++)
 			{
@@ -226,24 +226,25 @@ namespace Engine3D.Primitives
 				for (int j = 0; j < shortestLength; j++)
 				{
 					//Calculate vertices
-					ref VertexStruct s = ref this.vertices[j + i * shortestLength];
-					s = new VertexStruct(this.x[i][j], this.y[i][j], this.z[i][j], this.color);
+					ref Vertex s = ref vertices[j + i * shortestLength];
+					s = new Vertex(this.x[i][j], this.y[i][j], this.z[i][j], this.Color);
 
 					//Calculate indices
 					if ((i < depth - 1) && (j < shortestLength - 1))
 					{
-						this.indices[indexCount++] = (short)(j + i * shortestLength);
-						this.indices[indexCount++] = (short)(j + (i + 1) * shortestLength);
-						this.indices[indexCount++] = (short)((j + 1) + (i + 1) * shortestLength);
+						indices[indexCount++] = (short)(j + i * shortestLength);
+						indices[indexCount++] = (short)(j + (i + 1) * shortestLength);
+						indices[indexCount++] = (short)((j + 1) + (i + 1) * shortestLength);
 
-						this.indices[indexCount++] = (short)((j) + i * shortestLength);
-						this.indices[indexCount++] = (short)((j + 1) + (i + 1) * shortestLength);
-						this.indices[indexCount++] = (short)((j + 1) + i * shortestLength);
+						indices[indexCount++] = (short)((j) + i * shortestLength);
+						indices[indexCount++] = (short)((j + 1) + (i + 1) * shortestLength);
+						indices[indexCount++] = (short)((j + 1) + i * shortestLength);
 					}
 				}
 			}
 
-			base.GenerateVertexData();
+			this.Indices = indices;
+			this.Vertices = vertices;
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
+using Math32.LinearAlgebra;
 
-namespace Engine3D.Primitives
+namespace Motr3D.Primitives
 {
 
 	public class Sphere : Mesh
@@ -32,8 +33,8 @@ namespace Engine3D.Primitives
 			// to draw the sphere about these points
 			Single fDeltaRingAngle = (Single)(Math.PI / nRings);
 			Single fDeltaSegAngle = (Single)(2 * Math.PI / nSegments);
-			vertices = new VertexStruct[(nRings + 1) * (nSegments + 1)];
-			indices = new short[6 * nRings * (nSegments + 1)];
+			Vertex[] vertices = new Vertex[(nRings + 1) * (nSegments + 1)];
+			short[] indices = new short[6 * nRings * (nSegments + 1)];
 
 
 			for (int ring = 0; ring <= nRings; ring++)
@@ -50,7 +51,7 @@ namespace Engine3D.Primitives
 					vertices[count].x = x0;
 					vertices[count].y = y0;
 					vertices[count].z = z0;
-					vertices[count].color = color.ToArgb();
+					vertices[count].color = Color.ToArgb();
 
 					if (ring < nRings)
 					{
@@ -65,6 +66,8 @@ namespace Engine3D.Primitives
 					count++;
 				}
 			}
+			Indices = indices;
+			Vertices = vertices;
 		}
 
 		#endregion		

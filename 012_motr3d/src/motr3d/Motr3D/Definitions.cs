@@ -1,17 +1,18 @@
 using System;
+using Math32.LinearAlgebra;
 
-namespace Engine3D
+namespace Motr3D
 {
 	// Event Handler for general Object3D events
 	public delegate void Object3DEventHandler(Object3D sender);
 	// Event Handler for the locked event: Lock/UnLock
 	public delegate void Object3DLockEventHandler(Object3D sender, bool locked);
 	// Event Handler for the Translate event
-	public delegate void TranslatedEventHandler(Object3D sender, VertexStruct translation);
+	public delegate void TranslatedEventHandler(Object3D sender, Vertex translation);
 	// Event Handler for the Rotate event
 	public delegate void RotatedEventHandler(Object3D sender, float rX, float rY, float rZ);
 	// Event Handler for the PointedAt event
-	public delegate void PointedAtEventHandler(Object3D sender, VertexStruct target);
+	public delegate void PointedAtEventHandler(Object3D sender, Vertex target);
 	// Event Handler for the Scale event
 	public delegate void ScaledEventHandler(Object3D sender, float sX, float sY, float sZ);
 	// Event Handler for the Primitive Drawing
@@ -26,42 +27,42 @@ namespace Engine3D
 	// The current cullmode (back face culling) in the rendering engine.
 	public enum CullMode
 	{
-		CURRENT			= 0x00,   // Leave the current cull-mode.
-		NONE			= 0x02,   // Draw everything that is visible in this
+		Current			= 0x00,   // Leave the current cull-mode.
+		None			= 0x02,   // Draw everything that is visible in this
 								  // scene.  Backface culling is disabled.
-		CLOCKWISE		= 0x04,   // Drawing should proceed on clockwise.
-		COUNTERCLOCKWISE = 0x08   // Drawing should proceed on counter-clockwise.
+		ClockWise		= 0x04,   // Drawing should proceed on clockwise.
+		CounterClockWise = 0x08   // Drawing should proceed on counter-clockwise.
 	}
 	
 	// The current Lighting setting in the rendering engine.
 	public enum Lighting
 	{
-		CURRENT			= 0x00,  // Leave the current lighting setting.
-		NO				= 0x02,  // Disable lighting calculations.
-		YES				= 0x04   // Enable lighting calculations.
+		Current			= 0x00,  // Leave the current lighting setting.
+		Off				= 0x02,  // Disable lighting calculations.
+		On				= 0x04   // Enable lighting calculations.
 	}
 	
 	// The current rendering FillMode in the rendering engine.
 	public enum FillMode
 	{
-		CURRENT			= 0x00,  // Leave the current rendering order.
-		POINT			= 0x02,  // Draw just vertices.
-		WIREFRAME		= 0x04,  // Draw edges.
-		SOLID			= 0x08   // Shade and draw surfaces.
+		None			= 0x00,  // Leave the current rendering order.
+		Point			= 0x02,  // Draw just vertices.
+		Wireframe		= 0x04,  // Draw edges.
+		Solid			= 0x08   // Shade and draw surfaces.
 	}
 	
 	// The current object visibility
 	public enum Visibility
 	{
-		CURRENT			= 0x00,  // Leave the current visibility.
-		VISIBLE			= 0x02,  // This object is visible.
-		HIDDEN			= 0x04   // This object is hidden.
+		Current			= 0x00,  // Leave the current visibility.
+		Visible			= 0x02,  // This object is visible.
+		Hidden			= 0x04   // This object is hidden.
 	}
 	public enum Projection
 	{
-		CURRENT			= 0x00,  // Leave the current projection mode.
-		PERSPECTIVE		= 0x02,  // Do perspective calculations for rendering.
-		ORTHOGONAL		= 0x04   // Ortho-graphic (flat) projection mode.
+		Current			= 0x00,  // Leave the current projection mode.
+		Perspective		= 0x02,  // Do perspective calculations for rendering.
+		Ortho			= 0x04   // Ortho-graphic (flat) projection mode.
 	}
 
 	// Delegate used by events fired from the camera

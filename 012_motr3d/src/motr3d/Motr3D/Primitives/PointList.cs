@@ -2,13 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using Math32.LinearAlgebra;
 
-namespace Engine3D.Primitives
+namespace Motr3D.Primitives
 {
 	/// <summary>
 	/// A collection of points with x, y and z floats
 	/// </summary>
-	public class PointList : Primitive
+	public class PointList : VertexPrimitive
 	{
 		protected Int32 numberOfPoints;
 		protected float[] x, y, z;
@@ -54,17 +55,17 @@ namespace Engine3D.Primitives
 
 		protected override void GenerateVertexData()
 		{
-			this.vertices = new VertexStruct[x.Length];
+			Vertex[] vertices = new Vertex[x.Length];
 
 			for (int i = 0; i < x.Length; i++)
 			{
-				this.vertices[i].color = color.ToArgb();
-				this.vertices[i].x = x[i];
-				this.vertices[i].y = y[i];
-				this.vertices[i].z = z[i];
+				vertices[i].color = Color.ToArgb();
+				vertices[i].x = x[i];
+				vertices[i].y = y[i];
+				vertices[i].z = z[i];
 			}
 
-			base.GenerateVertexData();
+			this.Vertices = vertices;
 		}
 	}
 }

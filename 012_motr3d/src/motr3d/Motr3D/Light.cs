@@ -1,11 +1,11 @@
-using Engine3D;
+using Math32.LinearAlgebra;
 using System.Drawing;
 
-namespace Engine3D
+namespace Motr3D
 {
 	public abstract class Light : Object3D
 	{
-		protected VertexStruct direction;
+		protected Vertex direction;
 		protected Color ambientColor = Color.White;
 		protected Color diffuseColor = Color.White;
 		protected LightType lightType = LightType.Directional;

@@ -1,4 +1,4 @@
-namespace Engine3D
+namespace Motr3D
 {
 	public enum EmittedLight
 	{
