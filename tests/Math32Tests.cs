@@ -3,7 +3,7 @@ using Xunit;
 
 public class Math32Tests
 {
-    static void AssertAt(float x, float y, float z, Vertex v)
+    internal static void AssertAt(float x, float y, float z, Vertex v)
     {
         Assert.Equal(x, v.x, 3);
         Assert.Equal(y, v.y, 3);

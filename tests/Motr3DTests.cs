@@ -56,13 +56,6 @@ public class RecordingImplementation : Motr3DImplementation
 
 public class Motr3DTests
 {
-    static void AssertAt(float x, float y, float z, Vertex v)
-    {
-        Assert.Equal(x, v.x, 3);
-        Assert.Equal(y, v.y, 3);
-        Assert.Equal(z, v.z, 3);
-    }
-
     [Fact]
     public void NestedReferencesComposeTheirTransformsUpToGod()
     {
@@ -73,11 +66,11 @@ public class Motr3DTests
         Assert.True(parent.Parent.WorldTransformMatrix == Matrix44.Identity);
         parent.Translate(1, 2, 3);
         child.Translate(1, 0, 0);
-        AssertAt(2, 2, 3, child.PositionInWorld);
+        Math32Tests.AssertAt(2, 2, 3, child.PositionInWorld);
         parent.RotateY(90);
-        AssertAt(1, 2, 4, child.PositionInWorld);
+        Math32Tests.AssertAt(1, 2, 4, child.PositionInWorld);
         parent.Scale(2);
-        AssertAt(1, 2, 5, child.PositionInWorld);
+        Math32Tests.AssertAt(1, 2, 5, child.PositionInWorld);
     }
 
     [Fact]
@@ -91,23 +84,23 @@ public class Motr3DTests
         Assert.Equal(15, sphere.Vertices.Length);
         Assert.Equal(60, sphere.Indices.Length);
         Assert.Equal(new short[] { 5, 0, 4, 5, 1, 0 }, sphere.Indices.Take(6));
-        AssertAt(0, 2, 0, sphere.Vertices[0]);
-        AssertAt(0, -2, 0, sphere.Vertices[14]);
+        Math32Tests.AssertAt(0, 2, 0, sphere.Vertices[0]);
+        Math32Tests.AssertAt(0, -2, 0, sphere.Vertices[14]);
         Assert.All(sphere.Vertices, v => Assert.Equal(2, Vertex.Magnitude(v), 3));
 
         PointList points = new PointList();
         points.Color = Color.Red;
         points.GeneratePointList(new float[] { 1, 2 }, new float[] { 3, 4 }, new float[] { 5, 6 });
-        AssertAt(2, 4, 6, points.Vertices[1]);
+        Math32Tests.AssertAt(2, 4, 6, points.Vertices[1]);
         Assert.Equal(Color.Red.ToArgb(), points.Vertices[1].color);
 
         Surface surface = new Surface(3, 2, 0.5f);
         Assert.Equal(6, surface.Vertices.Length);
         Assert.Equal(12, surface.Indices.Length);
-        AssertAt(0.5f, 0, 1, surface.Vertices[5]);
+        Math32Tests.AssertAt(0.5f, 0, 1, surface.Vertices[5]);
         surface.GenerateSurface(new[] { new float[] { 0, 1 }, new float[] { 0, 1 } },
             new[] { new float[] { 5, 6 }, new float[] { 7, 8 } }, new[] { new float[] { 0, 0 }, new float[] { 1, 1 } });
-        AssertAt(1, 8, 1, surface.Vertices[3]);
+        Math32Tests.AssertAt(1, 8, 1, surface.Vertices[3]);
         Assert.Equal(new short[] { 0, 2, 3, 0, 3, 1 }, surface.Indices);
     }
 
