@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
@@ -9,7 +8,7 @@ namespace Motr3D
     /// <summary>
     /// Base of the rendering implementations: keeps the implementation made for each object it draws.
     /// </summary>
-    public abstract class Motr3DImplementation : IMotr3DImplementation, IDisposable
+    public abstract class Motr3DImplementation : IMotr3DImplementation
     {
         protected Control viewport;            // The control the rendering is displayed in
         protected Control renderingControl;    // The control the rendering device is made on
@@ -70,17 +69,6 @@ namespace Motr3D
                 }
             }
             return implementation;
-        }
-
-        public virtual void Dispose()
-        {
-            lock (implementations)
-            {
-                foreach (IObject3DImplementation implementation in implementations.Values)
-                    implementation.Dispose();
-                implementations.Clear();
-            }
-            DisposeRenderingEngine();
         }
     }
 }

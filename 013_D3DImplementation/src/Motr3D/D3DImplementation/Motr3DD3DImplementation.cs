@@ -344,7 +344,7 @@ namespace Motr3D.D3DImplementation
         {
             Bitmap bitmap;   // The result bitmap 
             // Get a surface on our device
-            Surface backBuffer=device.GetBackBuffer(0,0,Microsoft.DirectX.Direct3D.BackBufferType.Mono);
+            Microsoft.DirectX.Direct3D.Surface backBuffer=device.GetBackBuffer(0,0,Microsoft.DirectX.Direct3D.BackBufferType.Mono);
             // Get a graphics object on the backbuffer
             Graphics g=backBuffer.GetGraphics();			
             // Create a bitmap from our graphics object

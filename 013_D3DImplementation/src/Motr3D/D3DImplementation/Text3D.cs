@@ -7,13 +7,13 @@ namespace Motr3D.D3DImplementation.Implementations
 	internal class D3DText3D:Object3DImplementation
 	{
 		private Device device;
-        private Mesh mesh;
+        private Microsoft.DirectX.Direct3D.Mesh mesh;
 		private Text3D text3D;
 		public D3DText3D(Text3D text3D,Device device):base(text3D)
 		{
 			this.device=device;
 			this.text3D=text3D;
-            mesh=Mesh.TextFromFont(device,this.text3D.Font,this.text3D.CurrentText,10,text3D.Extrusion);
+            mesh=Microsoft.DirectX.Direct3D.Mesh.TextFromFont(device,this.text3D.Font,this.text3D.CurrentText,10,text3D.Extrusion);
 		}
 
         protected override void DisposeImplementation()

@@ -6,7 +6,7 @@ using System.Threading;
 
 namespace Motr3D.Demo
 {
-    class Planet : Reference
+    public class Planet : Reference
     {
         private const int ROTATION_INTERVAL_MS = 25;
         private Timer timer;
