@@ -187,6 +187,7 @@ namespace DataSetVisualizer
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
+            base.OnMouseMove(e);
             // Rotate around scene
             if (e.Button == MouseButtons.Left)
             {

@@ -144,13 +144,13 @@ namespace DataSetVisualizer
 
 		public virtual float[][] GetValues(int position)
 		{
+			if (position > valuesHistory.Count) {
+				position = valuesHistory.Count - 1;
+			}
 			int length = maxDepthLength;
 			if(position + length > valuesHistory.Count)
 			{
 				length = valuesHistory.Count - position;
-			}
-			if (position > valuesHistory.Count) {
-				position = valuesHistory.Count - 1;
 			}
 			return valuesHistory.GetRange (position, length).ToArray ();
 		}

@@ -34,9 +34,9 @@ namespace XYZDataSetVisualizer
 		
 		private object displayUpdateLock = new object();
 		
-		protected DataSetVisualizer.DisplayModes xAxisDisplayMode = DataSetVisualizer.DisplayModes.Simple;
-		protected DataSetVisualizer.DisplayModes yAxisDisplayMode = DataSetVisualizer.DisplayModes.Simple;
-		protected DataSetVisualizer.DisplayModes zAxisDisplayMode = DataSetVisualizer.DisplayModes.Simple;
+		protected DataSetVisualizer.DisplayModes xAxisDisplayMode = DataSetVisualizer.DisplayModes.NONE;
+		protected DataSetVisualizer.DisplayModes yAxisDisplayMode = DataSetVisualizer.DisplayModes.NONE;
+		protected DataSetVisualizer.DisplayModes zAxisDisplayMode = DataSetVisualizer.DisplayModes.NONE;
 		
 		protected DataSetVisualizer.Axis xAxis;
 		protected DataSetVisualizer.Axis yAxis;
@@ -138,19 +138,19 @@ namespace XYZDataSetVisualizer
 				{
 					xDataSource = new URL();
 					xDataSource.IsValid = false;
-					XDisplayMode = DataSetVisualizer.DisplayModes.Simple;
+					XDisplayMode = DataSetVisualizer.DisplayModes.NONE;
 				}
 				if(yDataSource.Equals(lostRessources[i]))
 				{
 					yDataSource = new URL();
 					yDataSource.IsValid = false;
-					YDisplayMode = DataSetVisualizer.DisplayModes.Simple;
+					YDisplayMode = DataSetVisualizer.DisplayModes.NONE;
 				}
 				if(zDataSource.Equals(lostRessources[i]))
 				{
 					zDataSource = new URL();
 					zDataSource.IsValid = false;
-					ZDisplayMode = DataSetVisualizer.DisplayModes.Simple;
+					ZDisplayMode = DataSetVisualizer.DisplayModes.NONE;
 				}
 				dataSources.Remove(lostRessources[i]);
 			}
@@ -367,19 +367,19 @@ namespace XYZDataSetVisualizer
 				DataSetVisualizer.Axis newAxis;
 				switch(xAxisDisplayMode)
 				{
-				case DataSetVisualizer.DisplayModes.Simple:
+				case DataSetVisualizer.DisplayModes.NONE:
 					newAxis = new DataSetVisualizer.Axis(default(Vertex), new Vertex(500, 0, 0), new Vertex(0, -1, -1), View, "X");
 					break;
-				case DataSetVisualizer.DisplayModes.History:
+				case DataSetVisualizer.DisplayModes.HISTORY:
 					newAxis = new DataSetVisualizer.HistoryAxis(default(Vertex), new Vertex(500, 0, 0), new Vertex(0, -1, -1), View, "X");
 					break;
-				case DataSetVisualizer.DisplayModes.Increment:
+				case DataSetVisualizer.DisplayModes.INCREMENT:
 					newAxis = new DataSetVisualizer.IncrementAxis(default(Vertex), new Vertex(500, 0, 0), new Vertex(0, -1, -1), View, "X");
 					break;
-				case DataSetVisualizer.DisplayModes.Master:
+				case DataSetVisualizer.DisplayModes.SAMPLE_MASTER:
 					newAxis = new DataSetVisualizer.DataSetMasterAxis(default(Vertex), new Vertex(500, 0, 0), new Vertex(0, -1, -1), View, "X");
 					break;
-				case DataSetVisualizer.DisplayModes.Slave:
+				case DataSetVisualizer.DisplayModes.SAMPLE_SLAVE:
 					newAxis = new DataSetVisualizer.DataSetSlaveAxis(default(Vertex), new Vertex(500, 0, 0), new Vertex(0, -1, -1), View, "X");
 					break;
 				default:
@@ -415,19 +415,19 @@ namespace XYZDataSetVisualizer
 				DataSetVisualizer.Axis newAxis;
 				switch(yAxisDisplayMode)
 				{
-				case DataSetVisualizer.DisplayModes.Simple:
+				case DataSetVisualizer.DisplayModes.NONE:
 					newAxis = new DataSetVisualizer.Axis(new Vertex(0, -500, 0), new Vertex(0, 500, 0), new Vertex(-1, 0, 1), View, "Y");
 					break;
-				case DataSetVisualizer.DisplayModes.History:
+				case DataSetVisualizer.DisplayModes.HISTORY:
 					newAxis = new DataSetVisualizer.HistoryAxis(new Vertex(0, -500, 0), new Vertex(0, 500, 0), new Vertex(-1, 0, 1), View, "Y");
 					break;
-				case DataSetVisualizer.DisplayModes.Increment:
+				case DataSetVisualizer.DisplayModes.INCREMENT:
 					newAxis = new DataSetVisualizer.IncrementAxis(new Vertex(0, -500, 0), new Vertex(0, 500, 0), new Vertex(-1, 0, 1), View, "Y");
 					break;
-				case DataSetVisualizer.DisplayModes.Master:
+				case DataSetVisualizer.DisplayModes.SAMPLE_MASTER:
 					newAxis = new DataSetVisualizer.DataSetMasterAxis(new Vertex(0, -500, 0), new Vertex(0, 500, 0), new Vertex(-1, 0, 1), View, "Y");
 					break;
-				case DataSetVisualizer.DisplayModes.Slave:
+				case DataSetVisualizer.DisplayModes.SAMPLE_SLAVE:
 					newAxis = new DataSetVisualizer.DataSetSlaveAxis(new Vertex(0, -500, 0), new Vertex(0, 500, 0), new Vertex(-1, 0, 1), View, "Y");
 					break;
 				default:
@@ -463,19 +463,19 @@ namespace XYZDataSetVisualizer
 				DataSetVisualizer.Axis newAxis;
 				switch(zAxisDisplayMode)
 				{
-				case DataSetVisualizer.DisplayModes.Simple:
+				case DataSetVisualizer.DisplayModes.NONE:
 					newAxis = new DataSetVisualizer.Axis(default(Vertex), new Vertex(0, 0, 500), new Vertex(-1, -1, 0), View, "Z");
 					break;
-				case DataSetVisualizer.DisplayModes.History:
+				case DataSetVisualizer.DisplayModes.HISTORY:
 					newAxis = new DataSetVisualizer.HistoryAxis(default(Vertex), new Vertex(0, 0, 500), new Vertex(-1, -1, 0), View, "Z");
 					break;
-				case DataSetVisualizer.DisplayModes.Increment:
+				case DataSetVisualizer.DisplayModes.INCREMENT:
 					newAxis = new DataSetVisualizer.IncrementAxis(default(Vertex), new Vertex(0, 0, 500), new Vertex(-1, -1, 0), View, "Z");
 					break;
-				case DataSetVisualizer.DisplayModes.Master:
+				case DataSetVisualizer.DisplayModes.SAMPLE_MASTER:
 					newAxis = new DataSetVisualizer.DataSetMasterAxis(default(Vertex), new Vertex(0, 0, 500), new Vertex(-1, -1, 0), View, "Z");
 					break;
-				case DataSetVisualizer.DisplayModes.Slave:
+				case DataSetVisualizer.DisplayModes.SAMPLE_SLAVE:
 					newAxis = new DataSetVisualizer.DataSetSlaveAxis(default(Vertex), new Vertex(0, 0, 500), new Vertex(-1, -1, 0), View, "Z");
 					break;
 				default:

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using DataSetVisualizer;
 using Motr3D;
+using Motr3D.D3DImplementation;
 using XYZDataSetVisualizer;
 using XYZDataSetVisualizer.GUI;
 
@@ -43,9 +44,9 @@ namespace XYZDataSetVisualizer.GUI.Demo
 			InitializeComponent();
 			this.display = new Visualizer(renderingEngine);
 
-			this.mouseDataSet.DisplayType = DisplayType.Continuous;
+			this.mouseDataSet.DisplayType = DisplayType.SURFACE;
 			this.mouseDataSet.SingleColor = Color.Red;
-			this.mouseDataSet.DisplayStyle = DisplayStyle.WormMesh;
+			this.mouseDataSet.DisplayStyle = DisplayStyle.WIREFRAME;
 			
 			display.Dock = System.Windows.Forms.DockStyle.Fill;
 			display.AddSignal(this.mouseDataSet);			
@@ -109,6 +110,10 @@ namespace XYZDataSetVisualizer.GUI.Demo
 		
 		public static void Main()
 		{
+			XYZDataSetVisualizerDemo demo = new XYZDataSetVisualizerDemo(new Motr3DD3DImplementation());
+			demo.GenerateDataSet(20, 20);
+			Application.Run(demo);
+			demo.mouseDataSet.Dispose(); // ends its display thread
 		}
 		private System.ComponentModel.IContainer components = null;
 	}

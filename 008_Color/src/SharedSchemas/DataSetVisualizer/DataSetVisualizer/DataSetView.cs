@@ -448,7 +448,7 @@ namespace DataSetVisualizer
 						
 						Surface tempSurface = (this.dataSet as Surface);
 					  	// only top layer of interest in 1D
-						tempSurface.GenerateSurface(new float[2][]{xS[0],new float[xS.GetLength(0)]},new float[2][]{yS[0],new float[yS.GetLength(0)]},new float[2][]{zS[0],new float[zS.GetLength(0)]});
+						tempSurface.GenerateSurface(new float[2][]{xS[0],new float[xS[0].Length]},new float[2][]{yS[0],new float[yS[0].Length]},new float[2][]{zS[0],new float[zS[0].Length]});
 					}
 					else if (this.dataSet is PointList)
 					{
@@ -562,7 +562,7 @@ namespace DataSetVisualizer
 				switch (displayStyle)
 				{
 					case DisplayStyle.POINTS:
-						(dataSet as Surface).FillMode = FillMode.Points;
+						(dataSet as Surface).FillMode = FillMode.Point;
 						
 						break;
 					case DisplayStyle.SOLID:
