@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Threading;
 using System.Windows.Forms;
 using Driver;
 using Elements;
@@ -186,8 +185,6 @@ public class ElementsTests
         element.DiagnosticMode = true;
         client.Send(element.Port, "Value", Verb.PUT, 1);
         TextBox text = (TextBox)module.Controls["diagTextBox"];
-        for (int i = 0; i < 100 && text.Text == ""; i++)
-            Thread.Sleep(20);
-        Assert.Contains("Target: /Observed/ControlPort/Value", text.Text);
+        Assert.True(Wait.Until(() => text.Text.Contains("Target: /Observed/ControlPort/Value")));
     }
 }
