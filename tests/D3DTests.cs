@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Math32.LinearAlgebra;
 using Motr3D;
@@ -71,8 +70,7 @@ public class D3DTests
         Assert.Equal(0, marsOrbit.PositionInWorld.y, 3);
         Assert.Equal(2, Vertex.Magnitude(moonOrbit.PositionInWorld - earthOrbit.PositionInWorld), 3);
         Vertex before = marsOrbit.PositionInWorld;
-        Thread.Sleep(300);
-        Assert.True(Vertex.Magnitude(marsOrbit.PositionInWorld - before) > 0.1f);
+        Assert.True(Wait.Until(() => Vertex.Magnitude(marsOrbit.PositionInWorld - before) > 0.1f));
         Assert.Equal(38, Vertex.Magnitude(marsOrbit.PositionInWorld), 3);
 
         demo.Camera.OnKeyDown(new KeyEventArgs(Keys.D1));

@@ -2,6 +2,9 @@ using System;
 using System.Threading;
 using System.Windows.Forms;
 
+// Mono's libgdiplus is not safe for windows made on several threads at once: test classes run one after another
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 public static class Wait
 {
     // Waits until the condition holds, at most three seconds, while windows handle their messages

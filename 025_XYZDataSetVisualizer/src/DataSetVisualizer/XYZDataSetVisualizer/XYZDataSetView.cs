@@ -552,13 +552,13 @@ namespace XYZDataSetVisualizer
 						position = zAxis.HistoryCount - 1;
 					}
 				}
-			}
 			
-			float[][][] ret = new float[3][][];
-			ret[0] = xAxis.GetValues(position);
-			ret[1] = yAxis.GetValues(position);
-			ret[2] = zAxis.GetValues(position);
-			return ret;
+				float[][][] ret = new float[3][][];
+				ret[0] = xAxis.GetValues(position);
+				ret[1] = yAxis.GetValues(position);
+				ret[2] = zAxis.GetValues(position);
+				return ret;
+			}
 		}
 		#endregion
 	}
