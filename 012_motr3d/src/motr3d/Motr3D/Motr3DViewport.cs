@@ -38,14 +38,19 @@ namespace Motr3D
             }
         }
 
+        // The cameras as they are now, copied under their lock
+        protected Camera[] CurrentCameras()
+        {
+            lock (cameras)
+                return cameras.ToArray();
+        }
+
         /// <summary>
         /// Renders one frame: each camera's scene into its target, then the cameras into the view.
         /// </summary>
         public virtual void Render()
         {
-            Camera[] frameCameras;
-            lock (cameras)
-                frameCameras = cameras.ToArray();
+            Camera[] frameCameras = CurrentCameras();
             foreach (Camera camera in frameCameras)
             {
                 implementation.Target(camera);
@@ -146,63 +151,63 @@ namespace Motr3D
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
-            foreach (Camera camera in cameras.ToArray())
+            foreach (Camera camera in CurrentCameras())
                 camera.OnMouseMove(e);
         }
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            foreach (Camera camera in cameras.ToArray())
+            foreach (Camera camera in CurrentCameras())
                 camera.OnMouseDown(e);
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
-            foreach (Camera camera in cameras.ToArray())
+            foreach (Camera camera in CurrentCameras())
                 camera.OnMouseUp(e);
         }
 
         protected override void OnMouseClick(MouseEventArgs e)
         {
             base.OnMouseClick(e);
-            foreach (Camera camera in cameras.ToArray())
+            foreach (Camera camera in CurrentCameras())
                 camera.OnClick(e);
         }
 
         protected override void OnMouseLeave(EventArgs e)
         {
             base.OnMouseLeave(e);
-            foreach (Camera camera in cameras.ToArray())
+            foreach (Camera camera in CurrentCameras())
                 camera.OnMouseLeave();
         }
 
         protected override void OnMouseHover(EventArgs e)
         {
             base.OnMouseHover(e);
-            foreach (Camera camera in cameras.ToArray())
+            foreach (Camera camera in CurrentCameras())
                 camera.OnMouseHover();
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
-            foreach (Camera camera in cameras.ToArray())
+            foreach (Camera camera in CurrentCameras())
                 camera.OnKeyDown(e);
         }
 
         protected override void OnKeyUp(KeyEventArgs e)
         {
             base.OnKeyUp(e);
-            foreach (Camera camera in cameras.ToArray())
+            foreach (Camera camera in CurrentCameras())
                 camera.OnKeyUp(e);
         }
 
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
             base.OnKeyPress(e);
-            foreach (Camera camera in cameras.ToArray())
+            foreach (Camera camera in CurrentCameras())
                 camera.OnKeyPress(e);
         }
         #endregion
