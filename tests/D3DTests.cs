@@ -12,13 +12,15 @@ using Xunit;
 public class OpenD3DImplementation : Motr3DD3DImplementation
 {
     public IObject3DImplementation Make(Object3D object3D) { return MakeImplementation(object3D); }
+    public Control View { get { return viewport; } }
 }
 
 public class OpenDemo : Motr3DDemo
 {
-    public OpenDemo() : base(new Motr3DD3DImplementation()) { }
+    public OpenDemo() : base(new OpenD3DImplementation()) { }
     public List<Planet> Bodies { get { return SolarSystem; } }
     public Camera Camera { get { return camera1; } }
+    public Motr3DViewport[] Viewports { get { return new[] { viewport1, viewport2 }; } }
 }
 
 public class D3DTests
@@ -77,6 +79,9 @@ public class D3DTests
         Assert.All(demo.Bodies, body => Assert.Equal(FillMode.Solid, body.FillMode));
         demo.Camera.OnKeyDown(new KeyEventArgs(Keys.D1));
         Assert.All(demo.Bodies, body => Assert.Equal(FillMode.Wireframe, body.FillMode));
+
+        demo.Show(); // each window presents into itself
+        Assert.All(demo.Viewports, viewport => Assert.Same(viewport, ((OpenD3DImplementation)viewport.Implementation).View));
         demo.Dispose();
     }
 }

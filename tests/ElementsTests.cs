@@ -32,11 +32,11 @@ public class ValueElement : Element
 
 public class RecordingElement : Element
 {
-    public URL[] Added, Lost;
+    public List<URL> Added = new List<URL>(), Lost = new List<URL>();
     public bool ElementDisposed;
     public RecordingElement() : base("Recorder") { }
-    public override void NewRessources(URL[] newRessources) { Added = newRessources; }
-    public override void RessourcesLost(URL[] lostRessources) { Lost = lostRessources; }
+    public override void NewRessources(URL[] newRessources) { Added.AddRange(newRessources); }
+    public override void RessourcesLost(URL[] lostRessources) { Lost.AddRange(lostRessources); }
     protected override void DisposeElement() { ElementDisposed = true; }
 }
 
@@ -160,10 +160,11 @@ public class ElementsTests
         element.ControlPort.Listen(server.URLRegisterOutput, "LastAddedURLs", "NewRessources");
         element.ControlPort.Listen(server.URLRegisterOutput, "LastRemovedURLs", "RessourcesLost");
         URL sample = new URL("Generator", "Output", "Sample", null);
-        server.RegisterURLs(sample);
-        Assert.Equal(new[] { sample }, element.Added);
-        server.UnRegisterURLs(sample);
-        Assert.Equal(new[] { sample }, element.Lost);
+        URL level = new URL("Generator", "Output", "Level", null);
+        server.RegisterURLs(sample, level); // advertised once per call
+        Assert.Equal(new[] { sample, level }, element.Added);
+        server.UnRegisterURLs(sample, level);
+        Assert.Equal(new[] { sample, level }, element.Lost);
     }
 
     [Fact]

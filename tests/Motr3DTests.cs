@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Math32.LinearAlgebra;
 using Motr3D;
@@ -133,5 +135,23 @@ public class Motr3DTests
         Assert.Equal(new[] { "target camera", "clear Blue", "begin", "perspective 45", "camera 10",
             "world 0", "world 4", "fill Solid", "draw line", "end",
             "target view", "begin", "fill Wireframe", "draw camera", "end", "display" }, implementation.Calls);
+    }
+
+    [Fact]
+    public void RenderLoopEndsWithTheWindow()
+    {
+        RecordingImplementation implementation = new RecordingImplementation();
+        Motr3DViewport viewport = new Motr3DViewport(implementation);
+        viewport.AddCameras(new Camera(new Reference()));
+        Form form = new Form();
+        form.Controls.Add(viewport);
+        form.Show();
+        Assert.True(Wait.Until(() => implementation.Calls.Contains("display")));
+        typeof(Control).GetMethod("DestroyHandle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewport, null);
+        Thread.Sleep(100);
+        int calls = implementation.Calls.Count;
+        Thread.Sleep(200);
+        Assert.Equal(calls, implementation.Calls.Count);
+        form.Dispose();
     }
 }

@@ -1,7 +1,9 @@
 extern alias OldGenerator;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using DataSetTypes;
 using Elements;
 using SoftSigGen;
@@ -44,6 +46,17 @@ public class OlderCopiesTests
         OldGenerator::VirtualSignalGenerator.VirtualSignalGenerator generator = new OldGenerator::VirtualSignalGenerator.VirtualSignalGenerator();
         AssertPublishesWhileStarted(generator);
         Assert.Equal(1f, generator.OutputSignal.UpperReference);
+        Assert.Equal(new byte[] { 128, 136, 143 }, generator.OutputSignal.Buffer.Take(3)); // one period of sine over its 100 samples
+        Assert.Equal(new byte[] { 0, 255 }, new[] { generator.OutputSignal.Buffer.Min(), generator.OutputSignal.Buffer.Max() });
+    }
+
+    [Fact]
+    public void OlderGeneratorGUISetsTheAmplitudeOfItsOwner()
+    {
+        OldGenerator::VirtualSignalGenerator.VirtualSignalGenerator generator = new OldGenerator::VirtualSignalGenerator.VirtualSignalGenerator();
+        OldGenerator::VirtualSignalGenerator.GUI.VirtualSignalGeneratorGUI gui = new OldGenerator::VirtualSignalGenerator.GUI.VirtualSignalGeneratorGUI(generator);
+        ((NumericUpDown)gui.Controls.Find("amplitudeUpDown", true)[0]).Value = 6;
+        Assert.Equal(new[] { -3f, 3f }, new[] { generator.LowerReference, generator.UpperReference });
     }
 
     [Fact]

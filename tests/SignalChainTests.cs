@@ -160,9 +160,16 @@ public class SignalChainTests
         Assert.Equal(2, amplitude.Value);
         generator.UpperReference = 3;
         Assert.Equal(4, amplitude.Value);
+        Assert.Equal(-1, generator.LowerReference); // what the GUI shows is not sent back
+        Find<NumericUpDown>(gui, "dcOffetUpDown").Value = 1;
+        Assert.Equal(new[] { -1f, 3f }, new[] { generator.LowerReference, generator.UpperReference });
+        amplitude.Value = 6;
+        Assert.Equal(new[] { -2f, 4f }, new[] { generator.LowerReference, generator.UpperReference });
         ListBox types = Find<ListBox>(gui, "typeListBox");
         types.SelectedItem = SignalType.SQUARE;
         gui.GetType().GetMethod("typeListBox_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(gui, new object[] { types, EventArgs.Empty });
         Assert.Equal(SignalType.SQUARE, generator.SignalType);
+        new ValueElement("Controller").Send(generator.ControlPort, "SignalType", Verb.Set, SignalType.TRIANGLE);
+        Assert.Equal(SignalType.TRIANGLE, types.SelectedItem);
     }
 }

@@ -53,6 +53,23 @@ public class VisualizerTests
     }
 
     [Fact]
+    public void KeySShowsTheSettingsAtTheBottomLeftOfTheView()
+    {
+        OpenXYZDemo demo = new OpenXYZDemo();
+        demo.Show();
+        demo.ClientSize = new Size(300, 280); // resized while the settings are hidden
+        Visualizer display = demo.Controls.OfType<Visualizer>().Single();
+        typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(display, new object[] { new KeyEventArgs(Keys.S) });
+        Control settings = display.Controls["settingsGroupBox"];
+        Assert.True(settings.Visible);
+        Assert.True(display.ClientRectangle.Contains(settings.Bounds));
+        Assert.Equal(settings.Left, display.Height - settings.Bottom);
+        demo.Close();
+        demo.View.Dispose();
+    }
+
+    [Fact]
     public void ViewFedThroughItsPortsBuildsTheDataItsAxesMap()
     {
         OpenXYZView view = new OpenXYZView();

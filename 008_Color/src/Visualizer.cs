@@ -160,7 +160,11 @@ namespace DataSetVisualizer
             }
 
             if (e.KeyCode == Keys.S)
+            {
                 settingsGroupBox.Visible = !settingsGroupBox.Visible;
+                // Mono leaves a hidden control where it was when its parent is resized: back to the bottom left
+                settingsGroupBox.Top = Height - settingsGroupBox.Height - settingsGroupBox.Left;
+            }
 
             if (e.KeyCode == Keys.B)
                 BackgroundColor = Color.Black;

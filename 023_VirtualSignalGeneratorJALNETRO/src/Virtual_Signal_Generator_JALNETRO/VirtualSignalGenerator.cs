@@ -92,6 +92,7 @@ namespace VirtualSignalGeneratorDriver {
 					break;
 				}
 				generateEvent.Set ();
+				this.signalTypeResH.Advertise (value);
 			}
 		}
 

@@ -94,7 +94,7 @@ namespace VirtualSignalGeneratorDriver.GUI {
             this.dcOffetUpDown.Size = new System.Drawing.Size(65, 20);
             this.dcOffetUpDown.TabIndex = 3;
             this.dcOffetUpDown.Value = new decimal(new int[] { 1, 0, 0, 65536 });
-            this.dcOffetUpDown.Scroll += new System.Windows.Forms.ScrollEventHandler(this.dcOffetUpDown_Scroll);
+            this.dcOffetUpDown.ValueChanged += new System.EventHandler(this.dcOffetUpDown_ValueChanged);
             // 
             // amplitudeUpDown
             // 
@@ -107,7 +107,7 @@ namespace VirtualSignalGeneratorDriver.GUI {
             this.amplitudeUpDown.Size = new System.Drawing.Size(64, 20);
             this.amplitudeUpDown.TabIndex = 4;
             this.amplitudeUpDown.Value = new decimal(new int[] { 1, 0, 0, 65536 });
-            this.amplitudeUpDown.Scroll += new System.Windows.Forms.ScrollEventHandler(this.amplitudeUpDown_Scroll);
+            this.amplitudeUpDown.ValueChanged += new System.EventHandler(this.amplitudeUpDown_ValueChanged);
             // 
             // dcOffsetLabel
             // 

@@ -63,9 +63,11 @@ namespace VirtualSignalGeneratorDriver.GUI {
             owner.UpperReference = dcOffset + upRef;
         }
 
-        private void dcOffetUpDown_Scroll(object sender, ScrollEventArgs e) {
+        private void dcOffetUpDown_ValueChanged(object sender, EventArgs e) {
+            if (inhibit)
+                return;
             dcOffset = (Single) dcOffetUpDown.Value;
-            UpdateReferences();
+            amplitudeUpDown_ValueChanged(sender, e); // the references as far apart as the amplitude shown
         }
 
         private void dcOffsetTrackBar_Scroll(object sender, EventArgs e) {
@@ -78,7 +80,9 @@ namespace VirtualSignalGeneratorDriver.GUI {
             UpdateReferences();
         }
 
-        private void amplitudeUpDown_Scroll(object sender, ScrollEventArgs e) {
+        private void amplitudeUpDown_ValueChanged(object sender, EventArgs e) {
+            if (inhibit)
+                return;
             lowRef = -((Single) amplitudeUpDown.Value / 2.0f);
             upRef = (Single)amplitudeUpDown.Value / 2.0f;
             UpdateReferences();

@@ -34,6 +34,7 @@ namespace VirtualSignalGenerator.GUI {
 
         public VirtualSignalGeneratorGUI(VirtualSignalGenerator owner) {
             InitializeComponent();
+            this.Owner = owner;
         }
 
         public VirtualSignalGenerator Owner {
@@ -75,9 +76,11 @@ namespace VirtualSignalGenerator.GUI {
             owner.UpperReference = dcOffset + upRef;
         }
 
-        private void dcOffetUpDown_Scroll(object sender, ScrollEventArgs e) {
+        private void dcOffetUpDown_ValueChanged(object sender, EventArgs e) {
+            if (inhibit)
+                return;
             dcOffset = (float)dcOffetUpDown.Value;
-            UpdateReferences();
+            amplitudeUpDown_ValueChanged(sender, e); // the references as far apart as the amplitude shown
         }
 
         private void dcOffsetTrackBar_Scroll(object sender, EventArgs e) {
@@ -90,7 +93,9 @@ namespace VirtualSignalGenerator.GUI {
             upRef = amplitudeTrackBar.Value / 0.2F;
         }
 
-        private void amplitudeUpDown_Scroll(object sender, ScrollEventArgs e) {
+        private void amplitudeUpDown_ValueChanged(object sender, EventArgs e) {
+            if (inhibit)
+                return;
             lowRef = -(float)amplitudeUpDown.Value / 2;
             upRef = (float)amplitudeUpDown.Value / 2;
             UpdateReferences();
@@ -212,7 +217,7 @@ namespace VirtualSignalGenerator.GUI {
             0,
             0,
             65536});
-            this.dcOffetUpDown.Scroll += new System.Windows.Forms.ScrollEventHandler(this.dcOffetUpDown_Scroll);
+            this.dcOffetUpDown.ValueChanged += new System.EventHandler(this.dcOffetUpDown_ValueChanged);
             // 
             // amplitudeUpDown
             // 
@@ -241,7 +246,7 @@ namespace VirtualSignalGenerator.GUI {
             0,
             0,
             65536});
-            this.amplitudeUpDown.Scroll += new System.Windows.Forms.ScrollEventHandler(this.amplitudeUpDown_Scroll);
+            this.amplitudeUpDown.ValueChanged += new System.EventHandler(this.amplitudeUpDown_ValueChanged);
             // 
             // dcOffsetLabel
             // 

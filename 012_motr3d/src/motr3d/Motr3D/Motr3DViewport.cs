@@ -124,7 +124,7 @@ namespace Motr3D
 
         private void RenderLoop()
         {
-            while (!IsDisposed)
+            while (IsHandleCreated) // ends with the window
             {
                 Render();
                 Thread.Sleep(RENDER_INTERVAL_MS);

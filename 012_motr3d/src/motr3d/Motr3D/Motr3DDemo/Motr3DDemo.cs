@@ -58,7 +58,8 @@ namespace Motr3D.Demo
 			lastMouseX = Width / 2;
 			lastMouseY = Height / 2;
 			
-			viewport2 = new Motr3DViewport( implementation );
+			// The Earth window renders through an implementation of its own, as each camera had its engine
+			viewport2 = new Motr3DViewport( (IMotr3DImplementation)Activator.CreateInstance( implementation.GetType() ) );
 			viewport2.Dock = DockStyle.Fill;
 			viewport2.AddCameras( camera2 );
 			earthView.Controls.Add( viewport2 );

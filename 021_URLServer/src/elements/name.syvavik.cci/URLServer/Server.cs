@@ -77,8 +77,8 @@ namespace URLServer
             for (int i = 0; i < urls.Length; i++)
             {
                 if (!register.Contains(urls[i])) register.Add(urls[i]);
-                LastAddedURLs = urls;
             }
+            LastAddedURLs = urls;
         }
 
         public void UnRegisterURLs(params URL[] urls)
@@ -86,8 +86,8 @@ namespace URLServer
             for (int i = 0; i < urls.Length; i++)
             {
                 register.Remove(urls[i]);
-                LastRemovedURLs = urls;
             }
+            LastRemovedURLs = urls;
         }
 
         public URL[] SearchRessource(string ressource)

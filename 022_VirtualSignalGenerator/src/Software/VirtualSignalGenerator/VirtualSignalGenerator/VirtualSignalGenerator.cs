@@ -19,11 +19,11 @@ namespace VirtualSignalGenerator
        public byte[] GenerateSignal(int samples)
         {
             byte[] signal = new byte[samples];
-            double stepSize = (360d / samples);
+            double stepSize = (2 * Math.PI / samples);
 
             for (int i=0; i < samples; i++)
             {
-                signal[i] = (byte) Math.Sin(stepSize*i);
+                signal[i] = (byte) Math.Round((Math.Sin(stepSize*i) + 1) * 127.5);
             }
 
             return signal;
