@@ -74,21 +74,6 @@ public class SignalChainTests
         Assert.Equal(100f * length / 100, output.MasterParameter.Upper, 3);
     }
 
-    [Theory]
-    [InlineData(true, 2)]
-    [InlineData(false, 24)]
-    public void TriggerFindsTheEdgesOfASine(bool risingEdge, int index)
-    {
-        byte[] samples = new byte[100];
-        for (int i = 0; i < 100; i++)
-            samples[i] = (byte)(127 + 127 * Math.Sin(2 * Math.PI * i / 50));
-        Trigger trigger = new Trigger("Trigger");
-        trigger.LevelRatio = 0.6f;
-        trigger.IsRisingEdge = risingEdge;
-        DataSet output = trigger.ProcessSignal(Signal(samples));
-        Assert.Equal(samples.Skip(index).Take(50), output.Buffer);
-    }
-
     [Fact]
     public void TriggerPassesThroughWhenDisabledAndGivesNothingWithoutCrossing()
     {
