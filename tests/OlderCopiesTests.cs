@@ -57,6 +57,7 @@ public class OlderCopiesTests
         OldGenerator::VirtualSignalGenerator.GUI.VirtualSignalGeneratorGUI gui = new OldGenerator::VirtualSignalGenerator.GUI.VirtualSignalGeneratorGUI(generator);
         ((NumericUpDown)gui.Controls.Find("amplitudeUpDown", true)[0]).Value = 6;
         Assert.Equal(new[] { -3f, 3f }, new[] { generator.LowerReference, generator.UpperReference });
+        SignalChainTests.AssertOffsetFirst(() => new OldGenerator::VirtualSignalGenerator.GUI.VirtualSignalGeneratorGUI(generator = new OldGenerator::VirtualSignalGenerator.VirtualSignalGenerator()), () => new[] { generator.LowerReference, generator.UpperReference });
     }
 
     [Fact]

@@ -24,6 +24,32 @@ public class SignalChainTests
         return (T)gui.Controls.Find(name, true)[0];
     }
 
+    // Works a generator GUI's controls in turn (a slider as a user scrolls it), each row from the state the row before left:
+    // the offset touched first, by slider and by up-down, each on a new GUI, then one step across the amplitude up-down's range.
+    // After each, the generator's references and the amplitude shown
+    internal static void AssertOffsetFirst(Func<Control> newGui, Func<float[]> references)
+    {
+        string[] controls = { "dcOffsetTrackBar", "amplitudeTrackBar", "dcOffetUpDown", "dcOffetUpDown", "amplitudeUpDown", "dcOffetUpDown" };
+        double[,] rows = { { 20, 1, 3, 2 }, { 30, 0.5, 3.5, 3 }, { 2, 1, 3, 2 }, { 5, 4, 6, 2 }, { 10, 0, 10, 10 }, { 0.1, -4.9, 5.1, 10 } };
+        Control gui = null;
+        for (int i = 0; i < controls.Length; i++)
+        {
+            if (i == 0 || i == 2)
+                gui = newGui();
+            Control control = Find<Control>(gui, controls[i]);
+            if (control is TrackBar)
+            {
+                ((TrackBar)control).Value = (int)rows[i, 0];
+                gui.GetType().GetMethod(controls[i] + "_Scroll", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(gui, new object[] { control, EventArgs.Empty });
+            }
+            else
+                ((NumericUpDown)control).Value = (decimal)rows[i, 0];
+            Assert.Equal(rows[i, 1], references()[0], 5);
+            Assert.Equal(rows[i, 2], references()[1], 5);
+            Assert.Equal((decimal)rows[i, 3], Find<NumericUpDown>(gui, "amplitudeUpDown").Value);
+        }
+    }
+
     [Theory]
     [InlineData(SignalType.SINE, new byte[] { 127, 216, 254, 216, 127, 37, 0, 37 })]
     [InlineData(SignalType.COSINE, new byte[] { 254, 216, 127, 37, 0, 37, 126, 216 })]
@@ -156,5 +182,6 @@ public class SignalChainTests
         Assert.Equal(SignalType.SQUARE, generator.SignalType);
         new ValueElement("Controller").Send(generator.ControlPort, "SignalType", Verb.Set, SignalType.TRIANGLE);
         Assert.Equal(SignalType.TRIANGLE, types.SelectedItem);
+        AssertOffsetFirst(() => new VirtualSignalGeneratorGUI(generator = new VirtualSignalGenerator()), () => new[] { generator.LowerReference, generator.UpperReference });
     }
 }

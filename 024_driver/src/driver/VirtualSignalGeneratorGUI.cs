@@ -59,8 +59,11 @@ namespace VirtualSignalGeneratorDriver.GUI {
         }
 
         private void UpdateReferences() {
+            owner.RessourceChanged -= OwnerRessourceChanged;
             owner.LowerReference = lowRef + dcOffset;
             owner.UpperReference = dcOffset + upRef;
+            owner.RessourceChanged += OwnerRessourceChanged;
+            OwnerRessourceChanged(owner, "UpperReference"); // the amplitude once both are set
         }
 
         private void dcOffetUpDown_ValueChanged(object sender, EventArgs e) {
@@ -72,7 +75,7 @@ namespace VirtualSignalGeneratorDriver.GUI {
 
         private void dcOffsetTrackBar_Scroll(object sender, EventArgs e) {
             dcOffset = dcOffsetTrackBar.Value / 10.0f;
-            UpdateReferences();
+            amplitudeUpDown_ValueChanged(sender, e);
         }
         private void amplitudeTrackBar_Scroll(object sender, EventArgs e) {
             lowRef = -(amplitudeTrackBar.Value / 20.0f);

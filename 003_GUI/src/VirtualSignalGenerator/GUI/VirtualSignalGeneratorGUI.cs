@@ -72,8 +72,11 @@ namespace VirtualSignalGenerator.GUI {
         }
 
         private void UpdateReferences() {
+            owner.RessourceChanged -= OwnerRessourceChanged;
             owner.LowerReference = lowRef + dcOffset;
             owner.UpperReference = dcOffset + upRef;
+            owner.RessourceChanged += OwnerRessourceChanged;
+            OwnerRessourceChanged(owner, "UpperReference"); // the amplitude once both are set
         }
 
         private void dcOffetUpDown_ValueChanged(object sender, EventArgs e) {
@@ -85,12 +88,13 @@ namespace VirtualSignalGenerator.GUI {
 
         private void dcOffsetTrackBar_Scroll(object sender, EventArgs e) {
             dcOffset = dcOffsetTrackBar.Value / 10f;
-            UpdateReferences();
+            amplitudeUpDown_ValueChanged(sender, e);
         }
 
         private void amplitudeTrackBar_Scroll(object sender, EventArgs e) {
-            lowRef = -(amplitudeTrackBar.Value / 0.2F);
-            upRef = amplitudeTrackBar.Value / 0.2F;
+            lowRef = -(amplitudeTrackBar.Value / 20F);
+            upRef = amplitudeTrackBar.Value / 20F;
+            UpdateReferences();
         }
 
         private void amplitudeUpDown_ValueChanged(object sender, EventArgs e) {
