@@ -45,6 +45,14 @@ public class TestDriver : AbstractDriver
     public TestDriver() : base("TestDriver") { }
 }
 
+// Counts what reaches its ressource, handled on the element's own thread
+public class CountingHandler : AttributeRessourceHandler
+{
+    public int Count;
+    public CountingHandler(IPort port) : base("Value", port) { Enqueue = true; }
+    protected override void Put(object[] args) { Count++; }
+}
+
 public class ElementsTests
 {
     [Fact]
@@ -57,6 +65,21 @@ public class ElementsTests
         Assert.Equal(42, sink.Value);
         source.Port.AdvertiseRessource("Other", new object[] { 43 });
         Assert.Equal(42, sink.Value);
+    }
+
+    [Fact]
+    public void EnqueuedHandlerHandlesEveryAdvertisement()
+    {
+        ValueElement source = new ValueElement("Source");
+        ValueElement sink = new ValueElement("Sink");
+        CountingHandler handler = new CountingHandler(sink.Port);
+        sink.Port.Listen(source.Port, "Out", "Value");
+        for (int i = 1; i <= 200000; i++)
+        {
+            source.Port.AdvertiseRessource("Out", new object[] { i });
+            if (i % 50000 == 0) // the queue drains and grows again
+                Assert.True(Wait.Until(() => handler.Count == i));
+        }
     }
 
     [Fact]

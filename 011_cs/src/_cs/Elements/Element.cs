@@ -176,7 +176,10 @@ namespace Elements
         protected virtual void Enqueue(RessourceHandler r, IMessage m)
         {
             r.DeferInvoke(m);
-            ressourceHandlingQueue.Enqueue(r);
+            lock (ressourceHandlingQueue)
+            {
+                ressourceHandlingQueue.Enqueue(r);
+            }
             newRessourceHandlerEvent.Set(); //Signals the ressourcehandling thread
         }
 
