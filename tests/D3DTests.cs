@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Math32.LinearAlgebra;
 using Motr3D;
@@ -12,6 +13,7 @@ using Xunit;
 public class OpenD3DImplementation : Motr3DD3DImplementation
 {
     public IObject3DImplementation Make(Object3D object3D) { return MakeImplementation(object3D); }
+    public IObject3DImplementation Get(Object3D object3D) { return GetImplementation(object3D); }
     public Control View { get { return viewport; } }
 }
 
@@ -39,6 +41,15 @@ public class D3DTests
         Assert.Equal("D3DText3D", implementation.Make(new Text3D("3D")).GetType().Name);
         Assert.Equal("D3DMesh", implementation.Make(new Sphere(1, 4, 4)).GetType().Name);
         Assert.Equal("D3DCamera", implementation.Make(camera).GetType().Name);
+
+        // a sphere's mesh has a face for each three indices
+        Sphere sphere = new Sphere(1, 4, 4);
+        IObject3DImplementation made = implementation.Get(sphere);
+        object mesh = made.GetType().GetField("mesh", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(made);
+        Assert.Equal(sphere.Indices.Length / 3, ((Microsoft.DirectX.Direct3D.Mesh)mesh).NumberFaces);
+        // a lost device is made anew by initializing again: what was made on the old one is made anew
+        implementation.InitializeImplementation(implementation.View);
+        Assert.NotSame(made, implementation.Get(sphere));
     }
 
     [Fact]

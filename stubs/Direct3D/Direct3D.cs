@@ -1,13 +1,19 @@
 // Stand-in for Managed DirectX (Microsoft.DirectX and Microsoft.DirectX.Direct3D), which runs only on
 // Windows and is served by no package registry. It holds only the members that 013
 // (Motr3D.D3DImplementation) calls. The device keeps the values it is given and draws nothing; the
-// matrix builders compute their matrices; a surface gives a Graphics on a bitmap of its size.
+// matrix builders compute their matrices; a surface gives a Graphics on a bitmap of its size and
+// saves that bitmap to a stream.
 using System;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 
 namespace Microsoft.DirectX
 {
+    public class GraphicsStream : MemoryStream
+    {
+    }
+
     public struct Vector3
     {
         public float X, Y, Z;
@@ -65,6 +71,7 @@ namespace Microsoft.DirectX.Direct3D
     [Flags] public enum MeshFlags { OptimizeVertexCache = 0x04000000, WriteOnly = 0x10000 }
     public enum MultiSampleType { None = 0 }
     [Flags] public enum LockFlags { None = 0 }
+    public enum ImageFileFormat { Bmp = 0 }
     public enum PrimitiveType { PointList = 1, LineList = 2, LineStrip = 3 }
 
     public struct DeviceCaps
@@ -155,9 +162,25 @@ namespace Microsoft.DirectX.Direct3D
             graphics.Dispose();
         }
 
+        internal void Save(Stream stream)
+        {
+            bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Bmp);
+        }
+
         public void Dispose()
         {
             bitmap.Dispose();
+        }
+    }
+
+    public static class SurfaceLoader
+    {
+        public static GraphicsStream SaveToStream(ImageFileFormat destFormat, Surface sourceSurface)
+        {
+            GraphicsStream stream = new GraphicsStream();
+            sourceSurface.Save(stream);
+            stream.Position = 0;
+            return stream;
         }
     }
 

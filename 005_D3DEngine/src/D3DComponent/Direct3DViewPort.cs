@@ -21,14 +21,14 @@ namespace D3DEngine
 
         public virtual Engine3D.Primitives.FillMode CurrentFillMode
         {
-            get { return device.RenderState.FillMode; }
-            set { device.RenderState.FillMode = value; }
+            get { return (Engine3D.Primitives.FillMode)device.RenderState.FillMode; }
+            set { device.RenderState.FillMode = (Microsoft.DirectX.Direct3D.FillMode)value; }
         }
 
         public virtual Engine3D.Primitives.CullMode CurrentCullMode
         {
-            get { return device.RenderState.CullMode; }
-            set { device.RenderState.CullMode = value; }
+            get { return (Engine3D.Primitives.CullMode)device.RenderState.CullMode; }
+            set { device.RenderState.CullMode = (Microsoft.DirectX.Direct3D.Cull)value; }
         }
 
         public virtual Engine3D.Primitives.Lighting EnableLighting
@@ -140,7 +140,7 @@ namespace D3DEngine
             }
             else if (p.GetType().Equals(typeof(Engine3D.Primitives.LineStrip)))
             {
-                device.DrawIndexedPrimitives(PrimitiveType.LineStrip, 0, 0, p.Indices.Length, 0, p.Vertices.Length - 1);
+                device.DrawIndexedPrimitives(PrimitiveType.LineStrip, 0, 0, p.Vertices.Length, 0, p.Indices.Length - 1);
             }
             vb.Dispose();
             ib.Dispose();

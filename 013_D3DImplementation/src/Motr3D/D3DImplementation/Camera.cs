@@ -30,6 +30,7 @@ namespace Motr3D.D3DImplementation.Implementations
             renderTarget.Dispose();
             renderSurface.Dispose();
             sprite.Dispose();
+            camera.Resized-=new CameraEventHandler(CameraResized);
         }
 
         public void Target()
@@ -62,6 +63,8 @@ namespace Motr3D.D3DImplementation.Implementations
                 width=device.Viewport.Width;
             else
                 width=camera.Width;
+            if(device.DepthStencilSurface!=null)
+                device.DepthStencilSurface.Dispose();
             device.DepthStencilSurface=device.CreateDepthStencilSurface(width,height,DepthFormat.D16,MultiSampleType.None,0,false);
         }
 
@@ -79,6 +82,7 @@ namespace Motr3D.D3DImplementation.Implementations
                 renderTarget=new Texture(device,camera.Width,camera.Height,1,Usage.RenderTarget,Format.A8R8G8B8,Pool.Default);
                 renderSurface=renderTarget.GetSurfaceLevel(0);
                 sprite=new Sprite(device);
+                camera.Resized+=new CameraEventHandler(CameraResized);
             }
         }
         public override void Optimize()

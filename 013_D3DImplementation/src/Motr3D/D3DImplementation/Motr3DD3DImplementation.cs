@@ -160,6 +160,13 @@ namespace Motr3D.D3DImplementation
             // Get rid of any existing devices.
             if(device!=null)
             {
+                // The implementations made so far hold the old device: they are made anew on the new one
+                lock(implementations)
+                {
+                    foreach(IObject3DImplementation implementation in implementations.Values)
+                        implementation.Dispose();
+                    implementations.Clear();
+                }
                 device.Dispose();
             }
 
@@ -343,13 +350,10 @@ namespace Motr3D.D3DImplementation
         public override System.Drawing.Bitmap GetLastRender()
         {
             Bitmap bitmap;   // The result bitmap 
-            // Get a surface on our device
-            Microsoft.DirectX.Direct3D.Surface backBuffer=device.GetBackBuffer(0,0,Microsoft.DirectX.Direct3D.BackBufferType.Mono);
-            // Get a graphics object on the backbuffer
-            Graphics g=backBuffer.GetGraphics();			
-            // Create a bitmap from our graphics object
-            bitmap=new Bitmap(this.renderWidth,this.renderHeight,g);
-            backBuffer.ReleaseGraphics();
+            // Get the back buffer of the swap chain that is rendered and presented
+            Microsoft.DirectX.Direct3D.Surface backBuffer=swapChain.GetBackBuffer(0,Microsoft.DirectX.Direct3D.BackBufferType.Mono);
+            // Create a bitmap from the pixels of the backbuffer
+            bitmap=new Bitmap(SurfaceLoader.SaveToStream(ImageFileFormat.Bmp,backBuffer));
             return bitmap;
         }
 

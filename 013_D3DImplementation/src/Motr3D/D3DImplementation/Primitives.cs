@@ -33,7 +33,7 @@ namespace Motr3D.D3DImplementation.Implementations
                 return;
             }
 
-            mesh=new Microsoft.DirectX.Direct3D.Mesh(p.Indices.Length,p.Vertices.Length,MeshFlags.WriteOnly,VertexFormats.Diffuse|VertexFormats.Position,device);
+            mesh=new Microsoft.DirectX.Direct3D.Mesh(p.Indices.Length/3,p.Vertices.Length,MeshFlags.WriteOnly,VertexFormats.Diffuse|VertexFormats.Position,device);
             mesh.SetVertexBufferData(p.Vertices,0);
             mesh.SetIndexBufferData(p.Indices,0);
         }
@@ -53,7 +53,7 @@ namespace Motr3D.D3DImplementation.Implementations
         }
         public override void Optimize()
         {
-            adjacendyList=new int[mesh.NumberFaces];
+            adjacendyList=new int[mesh.NumberFaces*3];
             mesh.GenerateAdjacency(ADJACENCY_TOLERANCE,adjacendyList);
             mesh.OptimizeInPlace(MeshFlags.OptimizeVertexCache,adjacendyList);
 
@@ -136,7 +136,7 @@ namespace Motr3D.D3DImplementation.Implementations
         public override void DrawSelf()
         {
             base.DrawSelf();
-            device.DrawIndexedPrimitives(PrimitiveType.LineStrip,0,0,primitive.Vertices.Length,0,primitive.Vertices.Length-1);
+            device.DrawIndexedPrimitives(PrimitiveType.LineStrip,0,0,primitive.Vertices.Length,0,primitive.Indices.Length-1);
         }
     }
 

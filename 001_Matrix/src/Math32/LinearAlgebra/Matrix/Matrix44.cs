@@ -356,8 +356,8 @@ namespace Math32.LinearAlgebra {
         /// <returns>A rotation matrix.</returns>
         public static Matrix44 RotationVector(float degrees, Vertex vector) {
             Matrix44 mat;
-            float c = (float)Math.Cos(degrees);
-            float s = (float)Math.Sin(degrees);
+            float c = (float)Math.Cos(degrees * (Math.PI / 180d));
+            float s = (float)Math.Sin(degrees * (Math.PI / 180d));
 
             float[,] temp = new float[4, 4];
 
@@ -379,7 +379,7 @@ namespace Math32.LinearAlgebra {
 
         /// <summary>
         /// Transposes a matrix, this will essentially
-        /// invert a view matrix.
+        /// invert a rotation matrix.
         /// </summary>
         /// <param name="src">The source matrix we are transposing.</param>
         public static Matrix44 TransposedMatrix(Matrix44 src) {
@@ -389,22 +389,22 @@ namespace Math32.LinearAlgebra {
             dst[0, 0] = src[0, 0];
             dst[1, 0] = src[0, 1];
             dst[2, 0] = src[0, 2];
-            dst[3, 0] = 0.0f;
+            dst[3, 0] = src[0, 3];
 
             dst[0, 1] = src[1, 0];
             dst[1, 1] = src[1, 1];
             dst[2, 1] = src[1, 2];
-            dst[3, 1] = 0.0f;
+            dst[3, 1] = src[1, 3];
 
             dst[0, 2] = src[2, 0];
             dst[1, 2] = src[2, 1];
             dst[2, 2] = src[2, 2];
-            dst[3, 2] = 0.0f;
+            dst[3, 2] = src[2, 3];
 
-            dst[0, 3] = -src[0, 3] * dst[0, 0] + -src[1, 3] * dst[0, 1] + -src[2, 3] * dst[0, 2];
-            dst[1, 3] = -src[0, 3] * dst[1, 0] + -src[1, 3] * dst[1, 1] + -src[2, 3] * dst[1, 2];
-            dst[2, 3] = -src[0, 3] * dst[2, 0] + -src[1, 3] * dst[2, 1] + -src[2, 3] * dst[2, 2];
-            dst[3, 3] = 1;
+            dst[0, 3] = src[3, 0];
+            dst[1, 3] = src[3, 1];
+            dst[2, 3] = src[3, 2];
+            dst[3, 3] = src[3, 3];
 
             return dst;
         }
@@ -429,6 +429,9 @@ namespace Math32.LinearAlgebra {
         /// </summary>
         public static Matrix44 Inverse(Matrix44 mat) {
             Matrix22 a, b, c, d, e, f, g, h, k, l;
+            // The blocks of the symmetric positive definite transpose times matrix are all invertible
+            Matrix44 transposed = TransposedMatrix(mat);
+            mat = transposed * mat;
 
             a.m = new float[2,2];
             a[0,0] = mat[0, 0];
@@ -469,7 +472,7 @@ namespace Math32.LinearAlgebra {
             mat[2, 0] = f[0, 0]; mat[2, 1] = f[0, 1]; mat[2, 2] = g[0, 0]; mat[2, 3] = g[0, 1];
             mat[3, 0] = f[1, 0]; mat[3, 1] = f[1, 1]; mat[3, 2] = g[1, 0]; mat[3, 3] = g[1, 1];
 
-            return mat;
+            return mat * transposed;
         }
 
         /// <summary>

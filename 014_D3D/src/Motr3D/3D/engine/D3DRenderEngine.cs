@@ -275,7 +275,8 @@ namespace Motr3DD3DImplementation
 		/// <param name="args"> the args associated with the event.</param>
 		protected virtual void DeviceReseted (object sender , EventArgs args)
 		{
-			ResetRenderingEngine();
+			// the device raising the event is replaced once its handler has returned
+			viewPort.BeginInvoke(new MethodInvoker(ResetRenderingEngine));
 		}
 
 		/// <summary>
@@ -286,6 +287,11 @@ namespace Motr3DD3DImplementation
 			InvalidateAllImplementations();
 			if(device != null)
 			{
+				renderTarget.Dispose();
+				renderResult.Dispose();
+				screenSpaceRenderTarget.Dispose();
+				screenSpaceRenderResult.Dispose();
+				defaultRenderTarget.Dispose();
 				device.Dispose();
 			}
 			InitializeRenderingEngine();
@@ -387,7 +393,7 @@ namespace Motr3DD3DImplementation
 					Mesh mesh ;
 					if(setCurrent)
 					{
-						mesh = new Mesh( p.Indices.Length , p.Vertices.Length , MeshFlags.WriteOnly , CustomVertex.PositionColored.Format, device);
+						mesh = new Mesh( p.Indices.Length / 3 , p.Vertices.Length , MeshFlags.WriteOnly , CustomVertex.PositionColored.Format, device);
 						mesh.SetVertexBufferData( p.Vertices , LockFlags.None );
 						mesh.SetIndexBufferData( p.Indices, LockFlags.None );
 						primitiveImplementations.Add(p,mesh);
@@ -407,7 +413,7 @@ namespace Motr3DD3DImplementation
 							return ; 
 						if(p.Vertices.Length == 0)
 							return ;
-						mesh = new Mesh( p.Indices.Length , p.Vertices.Length , MeshFlags.Managed , CustomVertex.PositionColored.Format, device);
+						mesh = new Mesh( p.Indices.Length / 3 , p.Vertices.Length , MeshFlags.Managed , CustomVertex.PositionColored.Format, device);
 						mesh.SetVertexBufferData( p.Vertices , LockFlags.None );
 						mesh.SetIndexBufferData( p.Indices, LockFlags.None );
 						primitiveImplementations.Add(p,mesh);
@@ -487,9 +493,7 @@ namespace Motr3DD3DImplementation
 		{
 			Bitmap bm ;
 			Microsoft.DirectX.Direct3D.Surface surf = device.GetBackBuffer( 0 ,0, BackBufferType.Mono);
-			Graphics g =   surf.GetGraphics();
-			bm = new Bitmap(renderWidth , renderHeight ,g  ) ;
-			surf.ReleaseGraphics();
+			bm = new Bitmap(SurfaceLoader.SaveToStream(ImageFileFormat.Bmp , surf)) ;
 			return bm ;
 		}
 		/// <summary>
@@ -539,10 +543,11 @@ namespace Motr3DD3DImplementation
 						int i = 0;
 						while(i<ii.Count)
 						{
-							if(ii[i++].ii.Dist < info.Dist)
+							if(ii[i].ii.Dist > info.Dist)
 							{
 								break ;
 							}
+							i++;
 						}
 						IInfoMeshPair pair ;
 						pair.ii = info;
