@@ -34,7 +34,9 @@ public class RecordingElement : Element
 {
     public List<URL> Added = new List<URL>(), Lost = new List<URL>();
     public bool ElementDisposed;
+    public int Counted;
     public RecordingElement() : base("Recorder") { }
+    public void Count(object value) { Counted++; }
     public override void NewRessources(URL[] newRessources) { Added.AddRange(newRessources); }
     public override void RessourcesLost(URL[] lostRessources) { Lost.AddRange(lostRessources); }
     protected override void DisposeElement() { ElementDisposed = true; }
@@ -122,6 +124,14 @@ public class ElementsTests
         Assert.Equal(5, server.Value);
         Assert.Single(server.RessourceHandlers);
         Assert.Equal("/Server/ControlPort/Value", server.Port.AvailableRessources[3].FullURL);
+        URL parsed = new URL("/Server/ControlPort/Value", null); // the form FullURL gives
+        Assert.Equal(new[] { "Server", "ControlPort", "Value" }, new[] { parsed.Module, parsed.Port, parsed.Ressource });
+
+        // a handler without handling calls its method once, whatever the verb
+        RecordingElement counter = new RecordingElement();
+        new OperationRessourceHandler("Count", counter.ControlPort).NoHandling = true;
+        client.Send(counter.ControlPort, "Count", Verb.PUT, 1);
+        Assert.Equal(1, counter.Counted);
     }
 
     [Fact]
@@ -210,5 +220,7 @@ public class ElementsTests
         client.Send(element.Port, "Value", Verb.PUT, 1);
         TextBox text = (TextBox)module.Controls["diagTextBox"];
         Assert.True(Wait.Until(() => text.Text.Contains("Target: /Observed/ControlPort/Value")));
+        Assert.DoesNotContain("\u0011", text.Text); // each message on its own lines
+        Assert.Contains("\r\n", text.Text);
     }
 }

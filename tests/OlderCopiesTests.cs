@@ -48,6 +48,8 @@ public class OlderCopiesTests
         Assert.Equal(1f, generator.OutputSignal.UpperReference);
         Assert.Equal(new byte[] { 128, 136, 143 }, generator.OutputSignal.Buffer.Take(3)); // one period of sine over its 100 samples
         Assert.Equal(new byte[] { 0, 255 }, new[] { generator.OutputSignal.Buffer.Min(), generator.OutputSignal.Buffer.Max() });
+        generator.SamplesPerPeriod = 300; // 1000 samples are three periods and a third of 10 ms
+        Assert.True(Wait.Until(() => Math.Abs(generator.OutputSignal.MasterParameter.Upper - 33.333f) < 0.01f));
     }
 
     [Fact]

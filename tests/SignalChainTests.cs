@@ -14,9 +14,9 @@ using Xunit;
 
 public class SignalChainTests
 {
-    static DataSet Signal(byte[] samples)
+    static DataSet Signal(byte[] samples, ushort blockSize = 1)
     {
-        return new DataSet(samples, new Parameter<float>(100, 0, "Seconds"), new Parameter<float>(1, -1, "Volts"), 1);
+        return new DataSet(samples, new Parameter<float>(100, 0, "Seconds"), new Parameter<float>(1, -1, "Volts"), blockSize);
     }
 
     static T Find<T>(Control gui, string name) where T : Control
@@ -25,12 +25,13 @@ public class SignalChainTests
     }
 
     // Works a generator GUI's controls in turn (a slider as a user scrolls it), each row from the state the row before left:
-    // the offset touched first, by slider and by up-down, each on a new GUI, then one step across the amplitude up-down's range.
+    // the offset touched first, by slider and by up-down, each on a new GUI, then one step across the amplitude up-down's range,
+    // to its minimum around an offset where the references' float difference falls just below it.
     // After each, the generator's references and the amplitude shown
     internal static void AssertOffsetFirst(Func<Control> newGui, Func<float[]> references)
     {
-        string[] controls = { "dcOffsetTrackBar", "amplitudeTrackBar", "dcOffetUpDown", "dcOffetUpDown", "amplitudeUpDown", "dcOffetUpDown" };
-        double[,] rows = { { 20, 1, 3, 2 }, { 30, 0.5, 3.5, 3 }, { 2, 1, 3, 2 }, { 5, 4, 6, 2 }, { 10, 0, 10, 10 }, { 0.1, -4.9, 5.1, 10 } };
+        string[] controls = { "dcOffsetTrackBar", "amplitudeTrackBar", "dcOffetUpDown", "dcOffetUpDown", "amplitudeUpDown", "dcOffetUpDown", "dcOffetUpDown", "amplitudeUpDown" };
+        double[,] rows = { { 20, 1, 3, 2 }, { 30, 0.5, 3.5, 3 }, { 2, 1, 3, 2 }, { 5, 4, 6, 2 }, { 10, 0, 10, 10 }, { 0.1, -4.9, 5.1, 10 }, { 1, -4, 6, 10 }, { 0.1, 0.95, 1.05, 0.1 } };
         Control gui = null;
         for (int i = 0; i < controls.Length; i++)
         {
@@ -80,23 +81,31 @@ public class SignalChainTests
         sink.Value = null;
         Thread.Sleep(300);
         Assert.Null(sink.Value);
+
+        generator.SamplesPerPeriod = 300; // 1000 samples are three periods and a third of 10 ms
+        Assert.True(Wait.Until(() => Math.Abs(generator.OutputSignal.MasterParameter.Upper - 33.333f) < 0.01f));
+        Thread thread = (Thread)typeof(VirtualSignalGenerator).GetField("signalGeneratorThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(generator);
+        Assert.True(thread.IsBackground);
+        generator.Dispose();
+        Assert.True(Wait.Until(() => !thread.IsAlive));
     }
 
     [Theory]
-    [InlineData(true, true, 64)]   // ramp 0, 2, 4 ... crosses 127 upwards between 126 and 128
-    [InlineData(false, false, 36)] // ramp 198, 196 ... crosses 127 downwards between 128 and 126
-    public void TriggerCutsTheWindowAtTheEdgeOfARamp(bool rising, bool risingEdge, int index)
+    [InlineData(true, true, 64, 1)]   // ramp 0, 2, 4 ... crosses 127 upwards between 126 and 128
+    [InlineData(false, false, 36, 1)] // ramp 198, 196 ... crosses 127 downwards between 128 and 126
+    [InlineData(true, true, 64, 2)]   // the same ramp in the last byte of two-byte blocks
+    public void TriggerCutsTheWindowAtTheEdgeOfARamp(bool rising, bool risingEdge, int index, int blockSize)
     {
-        byte[] samples = new byte[100];
+        byte[] samples = new byte[100 * blockSize];
         for (int i = 0; i < 100; i++)
-            samples[i] = (byte)(rising ? 2 * i : 198 - 2 * i);
+            samples[(i + 1) * blockSize - 1] = (byte)(rising ? 2 * i : 198 - 2 * i);
         Trigger trigger = new Trigger("Trigger");
         trigger.LevelRatio = 0.5f;
         trigger.IsRisingEdge = risingEdge;
         trigger.PreTriggerRatio = 0.1f;
-        DataSet output = trigger.ProcessSignal(Signal(samples));
+        DataSet output = trigger.ProcessSignal(Signal(samples, (ushort)blockSize));
         int length = 10 + Math.Min(50, 100 - index);
-        Assert.Equal(samples.Skip(index - 10).Take(length), output.Buffer);
+        Assert.Equal(samples.Skip((index - 10) * blockSize).Take(length * blockSize), output.Buffer);
         Assert.Equal(100f * length / 100, output.MasterParameter.Upper, 3);
     }
 
@@ -137,6 +146,12 @@ public class SignalChainTests
         Assert.Equal(500, frame.Length);
         Assert.Equal(0, frame[0]); // the default level 0 triggers where the sine touches 0
         Assert.True(frame.Max() > 250);
+
+        URL sample = new URL("Sound", "SamplePort", "Sample", null);
+        channel.NewRessources(new[] { sample });
+        Assert.Contains(sample, channel.DataSources);
+        channel.RessourcesLost(new[] { sample });
+        Assert.DoesNotContain(sample, channel.DataSources);
     }
 
     [Fact]
@@ -172,8 +187,10 @@ public class SignalChainTests
         generator.UpperReference = 3;
         Assert.Equal(4, amplitude.Value);
         Assert.Equal(-1, generator.LowerReference); // what the GUI shows is not sent back
+        amplitude.Value = 2; // around the generator's offset
+        Assert.Equal(new[] { 0f, 2f }, new[] { generator.LowerReference, generator.UpperReference });
         Find<NumericUpDown>(gui, "dcOffetUpDown").Value = 1;
-        Assert.Equal(new[] { -1f, 3f }, new[] { generator.LowerReference, generator.UpperReference });
+        Assert.Equal(new[] { 0f, 2f }, new[] { generator.LowerReference, generator.UpperReference });
         amplitude.Value = 6;
         Assert.Equal(new[] { -2f, 4f }, new[] { generator.LowerReference, generator.UpperReference });
         ListBox types = Find<ListBox>(gui, "typeListBox");

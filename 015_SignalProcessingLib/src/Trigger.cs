@@ -196,17 +196,17 @@ namespace SignalProcessing
             // calculate how many samples are necessary before and after the trigger point
             int preTriggerSamples = (int)(preTriggerRatio * signal.BlocksLength);
             int postTriggerSamples = (int)(postTriggerRatio * signal.BlocksLength);
-            if (postTriggerSamples > signal.BlocksLength - triggerIndex * signal.BlockSize)
-                postTriggerSamples = signal.BlocksLength - triggerIndex * signal.BlockSize;
-            if (preTriggerSamples > triggerIndex * signal.BlockSize)
-                preTriggerSamples = triggerIndex * signal.BlockSize;
+            if (postTriggerSamples > signal.BlocksLength - triggerIndex)
+                postTriggerSamples = signal.BlocksLength - triggerIndex;
+            if (preTriggerSamples > triggerIndex)
+                preTriggerSamples = triggerIndex;
 
             // prepare the output array
-            byte[] result = new byte[preTriggerSamples + postTriggerSamples];
+            byte[] result = new byte[(preTriggerSamples + postTriggerSamples) * signal.BlockSize];
             if (signal.Lock(20))
             {
                 // Copy the needed part of the input signal to output
-                signal.ReadBytes(triggerIndex * signal.BlockSize - preTriggerSamples, result.Length).CopyTo(result, 0);
+                signal.ReadBytes((triggerIndex - preTriggerSamples) * signal.BlockSize, result.Length).CopyTo(result, 0);
                 signal.Unlock();
             }
             else

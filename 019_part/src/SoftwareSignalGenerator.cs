@@ -236,16 +236,16 @@ namespace SoftSigGen
                 sampleRow = new byte[this.periodNumber];
 
                 int k = 0;
-                for (int i = 0; k < this.periodNumber;)
+                for (int i = 0; k < sampleRow.Length;)
                 {
-                    if (i > this.samplesPerPeriod - 1)
+                    if (i > samples.Length - 1)
                         i = 0;
                     sampleRow[k] = samples[i];
                     k++;
                     i++;
                 }
 
-                outputSignal = new AnalogDataSet(sampleRow, this.periodLengthMs*(this.periodNumber / this.samplesPerPeriod), 1, this.upperRef + dcOffset, this.lowerRef + dcOffset);
+                outputSignal = new AnalogDataSet(sampleRow, (float)this.periodLengthMs*sampleRow.Length/samples.Length, 1, this.upperRef + dcOffset, this.lowerRef + dcOffset);
 
                 Thread.Sleep(0);
             }

@@ -61,9 +61,6 @@ namespace ScopeExample
             Console.WriteLine("trigger level: 0.5");
             printer.Set(channel.Trigger, "LevelRatio", 0.5f);
             Thread.Sleep(1000);
-
-            // the generator's thread is a foreground thread
-            Environment.Exit(0);
         }
     }
 }

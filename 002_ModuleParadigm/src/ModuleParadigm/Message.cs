@@ -153,9 +153,9 @@ namespace ModuleParadigm
         private void AssembleURL(string url)
         {
             this.url = url;
-            module = url.Split(new string[] { "/" }, 3, StringSplitOptions.None)[0];
-            port = url.Split(new string[] { "/" }, 3, StringSplitOptions.None)[1];
-            ressource = url.Split(new string[] { "/" }, 3, StringSplitOptions.None)[2];
+            module = url.TrimStart('/').Split(new string[] { "/" }, 3, StringSplitOptions.None)[0];
+            port = url.TrimStart('/').Split(new string[] { "/" }, 3, StringSplitOptions.None)[1];
+            ressource = url.TrimStart('/').Split(new string[] { "/" }, 3, StringSplitOptions.None)[2];
         }
 
         #endregion

@@ -67,6 +67,7 @@ namespace ModuleParadigm
         {
             if (!disposed)
             {
+                disposed = true;
                 if (dispose)
                 {
                     foreach (IPort ip in ports)

@@ -208,7 +208,7 @@ namespace ModuleParadigm
             object[] data, bool success)
         {
             SendResponse(
-                new Response(request.Target, request.Sender, data, true));
+                new Response(request.Target, request.Sender, data, success));
         }
 
         #endregion

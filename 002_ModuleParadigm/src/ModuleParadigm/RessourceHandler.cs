@@ -136,6 +136,7 @@ namespace ModuleParadigm
             if (noHandling)
             {
                 Call(request.Args);
+                return true;
             }
             if (request.Verb == Verb.GET)
             {

@@ -51,6 +51,9 @@ namespace SimpleScope
 		
 		public override void RessourcesLost(URL[] lostRessources) {
 			base.RessourcesLost (lostRessources);
+			for(int i=0;i<lostRessources.Length;i++) {
+				this.dataSources.Remove(lostRessources[i]);
+			}
 		}
 		
 		public DataSet ChannelOutput {

@@ -42,7 +42,7 @@ namespace VirtualSignalGeneratorDriver {
 			timer = new Timer(TimerCallBack);
 			timer.Change (0, this.intervalMs);
 			signalGeneratorThread = new Thread (GenerateSignal);
-			signalGeneratorThread.IsBackground = false;
+			signalGeneratorThread.IsBackground = true;
 			signalGeneratorThread.Start ();
 		}
 
@@ -59,6 +59,12 @@ namespace VirtualSignalGeneratorDriver {
 		}
 
 		#endregion
+
+		protected override void DisposeElement ()
+		{
+			base.DisposeElement ();
+			signalGeneratorThread.Abort ();
+		}
 
 		public IPort OutputPort {
 			get { return outputPort; }
@@ -166,7 +172,7 @@ namespace VirtualSignalGeneratorDriver {
 						}
 						samples [i] = int_samples [j];
 					}
-					outputSignal = new DataSet (samples, new Parameter<float> ((float)tmp_periodLengthMs * (tmp_numberSamples / tmp_samplesPerPeriod), 0, "Seconds"),
+					outputSignal = new DataSet (samples, new Parameter<float> ((float)tmp_periodLengthMs * tmp_numberSamples / tmp_samplesPerPeriod, 0, "Seconds"),
 						new Parameter<float> (tmp_upReference, tmp_lowReference, "Volts"), 1);
 					Thread.Sleep (0);
 				}

@@ -44,11 +44,13 @@ namespace VirtualSignalGeneratorDriver.GUI {
             inhibit = true;
             switch (ressource) {
                 case "LowerReference":
-                    amplitudeUpDown.Value = (Decimal)(owner.UpperReference - owner.LowerReference);
+                    dcOffset = (owner.UpperReference + owner.LowerReference) / 2.0f;
+                    amplitudeUpDown.Value = (Decimal)Math.Round(owner.UpperReference - owner.LowerReference, 5); // without the float subtraction's rounding
                     amplitudeTrackBar.Value = (Int32)(amplitudeUpDown.Value * 10);
                     break;
                 case "UpperReference":
-                    amplitudeUpDown.Value = (Decimal)(owner.UpperReference - owner.LowerReference);
+                    dcOffset = (owner.UpperReference + owner.LowerReference) / 2.0f;
+                    amplitudeUpDown.Value = (Decimal)Math.Round(owner.UpperReference - owner.LowerReference, 5); // without the float subtraction's rounding
                     amplitudeTrackBar.Value = (Int32)(amplitudeUpDown.Value * 10);
                     break;
                 case "SignalType":

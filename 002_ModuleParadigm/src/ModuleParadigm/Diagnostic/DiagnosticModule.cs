@@ -33,7 +33,7 @@ namespace ModuleParadigm.Diagnostic
             }
             if (!paused)
             {
-                diagTextBox.AppendText(info + '\u0011');
+                diagTextBox.AppendText(info + "\r\n");
             }
         }
 

@@ -57,13 +57,15 @@ namespace VirtualSignalGenerator.GUI {
             inhibit = true;
             switch(ressource) {
                 case "LowerReference": {
-                        amplitudeUpDown.Value = (decimal)(owner.UpperReference - owner.LowerReference);
+                        dcOffset = (owner.UpperReference + owner.LowerReference) / 2;
+                        amplitudeUpDown.Value = (decimal)Math.Round(owner.UpperReference - owner.LowerReference, 5); // without the float subtraction's rounding
                         amplitudeTrackBar.Value = (int)(amplitudeUpDown.Value * 10);
                         break;
                     }
 
                 case "UpperReference": {
-                        amplitudeUpDown.Value = (decimal)(owner.UpperReference - owner.LowerReference);
+                        dcOffset = (owner.UpperReference + owner.LowerReference) / 2;
+                        amplitudeUpDown.Value = (decimal)Math.Round(owner.UpperReference - owner.LowerReference, 5); // without the float subtraction's rounding
                         amplitudeTrackBar.Value = (int)(amplitudeUpDown.Value * 10);
                         break;
                     }

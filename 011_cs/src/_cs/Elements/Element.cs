@@ -72,6 +72,7 @@ namespace Elements
         {
             if (!disposed) // Check whether the object has already been disposed.
             {
+                disposed = true;
                 if (dispose)
                 {
                     DisposeElement();

@@ -65,6 +65,7 @@ namespace Elements
         {
             if (!disposed) // Check whether the object has already been disposed.
             {
+                disposed = true;
                 if (dispose)
                 {
 

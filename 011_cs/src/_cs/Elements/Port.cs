@@ -209,7 +209,7 @@ namespace Elements
 
         public virtual void SendResponse(IRequest request, object[] data, bool success)
         {
-            SendResponse(new Response(request.Target, request.Sender, data, true));
+            SendResponse(new Response(request.Target, request.Sender, data, success));
         }
 
         protected virtual void PreProcessMessage(IMessage message)

@@ -154,7 +154,10 @@ namespace Elements
         {
             lastMessage = request;
             if (noHandling)
+            {
                 Call(request.Args);
+                return true; // the verb is not handled again
+            }
 
             if (request.Verb == Verb.GET)
             {

@@ -44,10 +44,10 @@ namespace Elements
         {
             this.url = url;
             // the sting has 3 slashes that sepperate it into the name of the module the name of the 
-            // port, and the name of the message
-            this.module = url.Split(new string[] { "/" }, 3, StringSplitOptions.None)[0]; // Very simple version. Usually there would be http statuses and locator codes
-            this.port = url.Split(new string[] { "/" }, 3, StringSplitOptions.None)[1];   // but this will change later.
-            this.ressource = url.Split(new string[] { "/" }, 3, StringSplitOptions.None)[2];  // Holds only the last part of the URL \..\..**\ The Method that should be called
+            // port, and the name of the message; the leading slash is optional
+            this.module = url.TrimStart('/').Split(new string[] { "/" }, 3, StringSplitOptions.None)[0]; // Very simple version. Usually there would be http statuses and locator codes
+            this.port = url.TrimStart('/').Split(new string[] { "/" }, 3, StringSplitOptions.None)[1];   // but this will change later.
+            this.ressource = url.TrimStart('/').Split(new string[] { "/" }, 3, StringSplitOptions.None)[2];  // Holds only the last part of the URL \..\..**\ The Method that should be called
         }
 
         // Returns the complete URL

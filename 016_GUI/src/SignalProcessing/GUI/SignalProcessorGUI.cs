@@ -59,6 +59,8 @@ namespace SignalProcessing.GUI
             {
                 components.Dispose();
             }
+            if (disposing && owner != null)
+                owner.RessourceChanged -= OwnerRessourceChanged;
             base.Dispose(disposing);
         }
 

@@ -364,18 +364,18 @@ namespace SignalProcessing.GUI
                 break;
 
             case "LevelRatio":
-                levelNumericUpDown.Value = (int)(owner.LevelRatio * 100);
-                levelTrackBar.Value = (int)(owner.LevelRatio * 100);
+                levelNumericUpDown.Value = (int)Math.Round(owner.LevelRatio * 100);
+                levelTrackBar.Value = (int)Math.Round(owner.LevelRatio * 100);
                 break;
 
             case "PostTriggerRatio":
-                postTriggerNumericUpDown.Value = (int)(owner.PostTriggerRatio * 100);
-                postTriggerTrackBar.Value = (int)(owner.PostTriggerRatio * 100);
+                postTriggerNumericUpDown.Value = (int)Math.Round(owner.PostTriggerRatio * 100);
+                postTriggerTrackBar.Value = (int)Math.Round(owner.PostTriggerRatio * 100);
                 break;
 
             case "PreTriggerRatio":
-                preTriggerNumericUpDown.Value = (int)(owner.PreTriggerRatio * 100);
-                preTriggerTrackBar.Value = (int)(owner.PreTriggerRatio * 100);
+                preTriggerNumericUpDown.Value = (int)Math.Round(owner.PreTriggerRatio * 100);
+                preTriggerTrackBar.Value = (int)Math.Round(owner.PreTriggerRatio * 100);
                 break;
 
             case "Enable":

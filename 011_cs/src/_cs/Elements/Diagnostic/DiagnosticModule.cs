@@ -33,7 +33,7 @@ namespace Elements.Diagnostic
             else
             {
                 if (!paused)
-                    diagTextBox.AppendText(info + '\u0011');
+                    diagTextBox.AppendText(info + "\r\n");
             }
         }
 

@@ -211,7 +211,7 @@ namespace VirtualSignalGenerator
                     signal[i] = period[cnt];
 
                 }
-                this.outputSignal = new AnalogDataSet(signal, periodLength*(number/samples), 1, upper, lower);
+                this.outputSignal = new AnalogDataSet(signal, (float)periodLength*number/samples, 1, upper, lower);
                 Thread.Sleep(0);
             }
 
