@@ -23,6 +23,7 @@ public class DataSetTests
         Assert.Equal(7, set[2]);
         Assert.Equal(new byte[] { 7, 2000 >> 8, 3000 & 0xFF }, set.ReadBytes(2, 3));
         Assert.Equal(4000f, set.MasterParameter.Upper);
+        Assert.Throws<IndexOutOfRangeException>(() => set[8]);
     }
 
     [Fact]

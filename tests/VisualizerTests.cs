@@ -24,7 +24,8 @@ public class OpenXYZDemo : XYZDataSetVisualizerDemo
 public class OpenXYZView : XYZDataSetView
 {
     public OpenXYZView() : base("View") { }
-    public float[][][] Data() { return GetDisplayData(0); }
+    public float[][][] Data(int position = 0) { return GetDisplayData(position); }
+    public int XHistoryCount { get { return xAxis.HistoryCount; } }
 }
 
 public class VisualizerTests
@@ -49,7 +50,13 @@ public class VisualizerTests
         Assert.Equal(20 / (float)Math.Sqrt(162) * 10, grid[1 * 20 + 1].y, 3);
         Assert.Equal(0, grid[0].y);
         Assert.All(grid, v => Assert.InRange(v.y, 0, 50));
+
+        // the view in focus goes: the default axes are shown again
+        Reference defaultAxes = (Reference)typeof(Visualizer).GetField("defaultAxes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(display);
+        demo.View.OnFocused();
+        Assert.True(defaultAxes.BlockRenderLoop);
         demo.View.Dispose();
+        Assert.False(defaultAxes.BlockRenderLoop);
     }
 
     [Fact]
@@ -91,6 +98,14 @@ public class VisualizerTests
         Assert.Equal(-500 + 99 * 1000 / 255f, data[1][0][99], 2);
         Assert.Equal(Enumerable.Range(0, 100).Select(i => (float)i), data[2][0]);
 
+        view.Freeze();
+        Thread.Sleep(100); // the display thread is done with its last unfrozen frame
+        Assert.Equal(data[0][0], view.Data(view.XHistoryCount)[0][0]); // one past the history shows its last row
+        view.Unfreeze();
+        view.DisplayData(new float[0][], new float[0][], new float[0][]); // no line yet: nothing drawn, nothing left locked
+        view.DisplayStyle = DisplayStyle.BARGRAPH; // no bar graph for a line: the line stays
+        Assert.All(view.View.Children, child => Assert.False(child.Disposed));
+
         view.ZDisplayMode = DisplayModes.HISTORY;
         view.Data();
         data = view.Data();
@@ -111,6 +126,8 @@ public class VisualizerTests
         Assert.Equal(Color.FromArgb(255, 0, 64, 127).ToArgb(), gradient.GetColorForValue(125));
         Assert.Equal(Color.Green.ToArgb(), gradient.GetColorForValue(1000));
         Assert.Equal(Color.Red.ToArgb(), gradient.GetColorForValue(-300));
+        gradient = new ColorGradient(0, 200, Color.Red.ToArgb(), Color.Green.ToArgb(), Color.Red.ToArgb(), Color.Blue.ToArgb(), Color.Green.ToArgb());
+        Assert.Equal(Color.FromArgb(255, 0, 64, 127).ToArgb(), gradient.GetColorForValue(150)); // between two stops above 0
     }
 
     [Fact]
@@ -134,5 +151,10 @@ public class VisualizerTests
         axis.CreateValues(3);
         axis.CreateValues(3);
         Assert.Single(axis.GetValues(5));
+
+        HistoryAxis history = new HistoryAxis(new Vertex(0, 0, 0), new Vertex(0, 0, 500), new Vertex(-1, -1, 0), new Reference(), "Z");
+        for (int i = 0; i < 90; i++)
+            history.CreateValues(3);
+        Assert.Equal(5, history.GetValues(85).Length); // near the end of a history not yet full
     }
 }

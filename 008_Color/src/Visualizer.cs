@@ -381,6 +381,11 @@ namespace DataSetVisualizer
             s.Focused -= DataSetFocused;
             s.Disposed -= DataSetDisposed;
             s.AxesOrigin.BlockRenderLoop = false;
+            if (s == dataSetViewInFocus)
+            {
+                dataSetViewInFocus = null;
+                DataSetFocused(null, null); // no view in focus: the default axes are shown
+            }
         }
 
         protected virtual void DataSetDisposed(object sender, EventArgs args)

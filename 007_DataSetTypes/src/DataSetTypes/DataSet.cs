@@ -189,6 +189,8 @@ namespace DataSetTypes
 		{
 			get
 			{
+				if(index >= data.Length)
+					throw new IndexOutOfRangeException();
 				data.Position = index;
 				return (byte)data.ReadByte();
 			}

@@ -64,7 +64,7 @@ namespace DataSetVisualizer
 			{
 				if(value < colorList[i].value)
 				{
-					float blendFactor = ((value + Math.Abs (colorList[i-1].value)) / (Math.Abs (colorList[i-1].value) + Math.Abs (colorList[i].value)));
+					float blendFactor = ((value - colorList[i-1].value) / (colorList[i].value - colorList[i-1].value));
 					// found the correct blend values
 					unchecked
 					{

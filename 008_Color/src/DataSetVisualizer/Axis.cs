@@ -191,6 +191,10 @@ namespace DataSetVisualizer
 				return base.Scaling/16.0f;
 			}
 			set {
+				if(value*16.0f > MAX_SCALING || value*16.0f < MIN_SCALING)
+				{
+					return;
+				}
 				base.Scaling = value*16.0f;
 				graduation.UpperBound = start + (direction * (maxDepthLength * (value*16.0f)));
 			}
@@ -213,7 +217,7 @@ namespace DataSetVisualizer
 			int length = valuesHistory.Count;
 			if (position + maxDepthLength > maxHistoryLength) {
 				preceedingNull = position;
-				length = maxHistoryLength - position;
+				length = valuesHistory.Count - position;
 			}
 			if (length > maxDepthLength) {
 				length = maxDepthLength;

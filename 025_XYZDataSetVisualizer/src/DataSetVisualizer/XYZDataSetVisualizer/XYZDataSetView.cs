@@ -539,15 +539,15 @@ namespace XYZDataSetVisualizer
 				}
 				else
 				{
-					if(position > xAxis.HistoryCount)
+					if(position >= xAxis.HistoryCount)
 					{
 						position = xAxis.HistoryCount - 1;
 					}
-					if(position > yAxis.HistoryCount)
+					if(position >= yAxis.HistoryCount)
 					{
 						position = yAxis.HistoryCount - 1;
 					}
-					if(position > zAxis.HistoryCount)
+					if(position >= zAxis.HistoryCount)
 					{
 						position = zAxis.HistoryCount - 1;
 					}

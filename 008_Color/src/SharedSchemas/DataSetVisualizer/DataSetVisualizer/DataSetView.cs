@@ -266,7 +266,8 @@ namespace DataSetVisualizer
 			set
 			{
 				this.displayType = value;
-				this.SetDisplayStyle();
+				lock (dataSetLock) // the update thread draws the dataset under this lock
+					this.SetDisplayStyle();
 				this.updateDisplay.Set();
 			}
 		}
@@ -288,7 +289,8 @@ namespace DataSetVisualizer
 				
 				this.displayStyle = value;
 				// refresh
-				this.SetDisplayStyle();
+				lock (dataSetLock) // the update thread draws the dataset under this lock
+					this.SetDisplayStyle();
 				this.displayStyleResH.Advertise(new object[]{value});
 				this.updateDisplay.Set();
 			}
@@ -437,6 +439,11 @@ namespace DataSetVisualizer
 				// CASE 1D-Display 	
 				if (displayType == DisplayType.LINE)
 				{
+					if (xS.Length == 0 || yS.Length == 0 || zS.Length == 0)
+					{
+						this.dataSet.Unlock();
+						return;
+					}
 					if (this.dataSet is LineStrip)
 					{
 						LineStrip tempLine = (this.dataSet as LineStrip);
@@ -504,7 +511,8 @@ namespace DataSetVisualizer
 
 				this.displayType = DataSetVisualizer.DisplayType.LINE;
 			}
-			this.SetDisplayStyle();			
+			lock (dataSetLock) // the update thread draws the dataset under this lock
+				this.SetDisplayStyle();			
 		}
 
 		/// <summary>
@@ -515,8 +523,8 @@ namespace DataSetVisualizer
 			// setup main datasetobject if mode is line
 			if (displayType == DisplayType.LINE) // 1 dimensional data
 			{
-				// dispose last dataset if its there
-				if (dataSet != null)
+				// dispose last dataset if its there, and there is one to replace it
+				if (dataSet != null && displayStyle != DisplayStyle.BARGRAPH)
 				{
 					dataSet.Dispose();
 				}
