@@ -2,6 +2,7 @@ extern alias OldGenerator;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using DataSetTypes;
@@ -72,5 +73,26 @@ public class OlderCopiesTests
         Assert.True(Wait.Until(() => samples.Value != null));
         Assert.Equal(128, ((DataSet)samples.Value).BufferLength);
         channel.Stop();
+
+        // the driver's current sample stays readable after the event, and it tells its block align
+        SoundInputDriver driver = (SoundInputDriver)typeof(SoundInputChannel).GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(channel);
+        PcmSample current = (PcmSample)typeof(SoundInputDriver).GetProperty("CurrentPcmSample", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(driver);
+        Assert.Equal(current.length, current.sample.Length);
+        Assert.Equal(2, driver.BlockAlign);
+
+        // a 16-bit channel takes both bytes of its own sample in each stereo frame
+        byte[] frames = new byte[4 * 128];
+        for (int k = 0; k < 128; k++)
+        {
+            frames[4 * k] = (byte)k;
+            frames[4 * k + 1] = 1;
+            frames[4 * k + 2] = 0xAA;
+            frames[4 * k + 3] = 0xBB;
+        }
+        channel.BitsPerSample = Bps.B_16Bits;
+        PcmSample pcm = new PcmSample { rate = Rates.R_11KHz, bps = Bps.B_16Bits, blockAlign = 4, length = frames.Length, channels = Channels.STEREO, sample = new System.IO.MemoryStream(frames) };
+        byte[] converted = ((DataSet)typeof(SoundInputChannel).GetMethod("Convert", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(channel, new object[] { pcm })).Buffer;
+        channel.BitsPerSample = Bps.B_8Bits;
+        Assert.Equal(frames.Where((b, i) => i % 4 < 2), converted);
     }
 }

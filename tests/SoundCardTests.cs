@@ -31,6 +31,13 @@ public class DriverTestWindow
     }
 }
 
+// A driver of its own on the stand-in device
+public class OwnDriver : SoundInputDriver
+{
+    public OwnDriver() : base(new Microsoft.DirectX.DirectSound.DeviceInformation { Description = "Own" }) { }
+    public Thread Waiting { get { return waitingThread; } }
+}
+
 public class SoundCardTests : IClassFixture<DriverTestWindow>
 {
     DriverTestWindow fixture;
@@ -69,10 +76,28 @@ public class SoundCardTests : IClassFixture<DriverTestWindow>
             Assert.Equal(1024u, size.Value);
             controller.Send(channel.SettingsPort, "Start", Verb.Set);
             Assert.True(Wait.Until(() => samples.Value != null));
-            Assert.Equal(1024, ((DataSet)samples.Value).BufferLength);
+            byte[] captured = ((DataSet)samples.Value).Buffer;
+            Assert.Equal(2048, captured.Length); // 1024 samples of two bytes
+            Assert.Contains(captured.Skip(1024), b => b != 0);
             Assert.Equal(Rates.R_22KHz, fixture.Driver.CurrentRate);
             Assert.Equal(Bps.B_16Bits, fixture.Driver.BitsPerSample);
             Assert.Equal(1024u, fixture.Driver.BufferSize);
+
+            // the channel's own bytes of each frame, captured at its rate and below it
+            byte[] frames = new byte[4 * 1024];
+            for (int k = 0; k < 1024; k++)
+            {
+                frames[4 * k] = (byte)k;
+                frames[4 * k + 1] = 1;
+                frames[4 * k + 2] = 0xAA;
+                frames[4 * k + 3] = 0xBB;
+            }
+            MethodInfo convert = typeof(SoundInputChannel).GetMethod("Convert", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (Rates captureRate in new[] { Rates.R_22KHz, Rates.R_11KHz })
+            {
+                PcmSample pcm = new PcmSample { rate = captureRate, bps = Bps.B_16Bits, blockAlign = 4, length = 1024, channels = Channels.STEREO, sample = new System.IO.MemoryStream(frames) };
+                Assert.Equal(frames.Where((b, i) => i % 4 < 2), ((DataSet)convert.Invoke(channel, new object[] { pcm })).Buffer);
+            }
         }
         finally
         {
@@ -101,6 +126,18 @@ public class SoundCardTests : IClassFixture<DriverTestWindow>
         samples.Value = null;
         Thread.Sleep(300);
         Assert.Null(samples.Value);
+    }
+
+    [Fact]
+    public void EachDriverKeepsItsOwnFormatAndEndsOnDispose()
+    {
+        OwnDriver own = new OwnDriver();
+        own.CurrentRate = Rates.R_22KHz;
+        own.BitsPerSample = Bps.B_16Bits;
+        Assert.Equal(new object[] { Rates.R_22KHz, Bps.B_16Bits }, new object[] { own.CurrentRate, own.BitsPerSample });
+        Assert.Equal(new object[] { Rates.R_11KHz, Bps.B_8Bits }, new object[] { fixture.Driver.CurrentRate, fixture.Driver.BitsPerSample });
+        own.Dispose();
+        Assert.True(Wait.Until(() => !own.Waiting.IsAlive));
     }
 
     [Fact]

@@ -185,24 +185,23 @@ namespace sndCrdInDrv
                     +0.7F,-0.7F);//hardcoded stuff needed. We're guessing here!
             }
             /*else CONVERT!!! */
-            uint dec = ((uint)s.rate/outputRate)*(s.blockAlign);
-            byte[] buffer = new byte[bufferSize];
+            uint dec = Math.Max((uint)s.rate/outputRate, 1)*(s.blockAlign);//at least a frame a sample
+            byte[] buffer = new byte[bufferSize*(bitsPerSample / 8)];//bufferSize samples of this channel
             ushort incr = (ushort)(bitsPerSample / 8);//Valid incrs: 2,1
             uint pos = (uint)((ushort)s.bps/bitsPerSample) - 1 +
-                       (incr*interfaceNumber);
+                       ((ushort)s.bps/8u*interfaceNumber);//the channel's sample in the frame
             uint posn=0;
             s.sample.Position=0;
-            for (uint i = pos; i < bufferSize+pos; i+=dec)
+            for (uint i = pos; i < s.sample.Length && posn < buffer.Length; i+=dec)
             {
+                s.sample.Position=i;
                 switch (incr)
                 {
                     case 2:
                         buffer[posn++]=(byte)s.sample.ReadByte();
-                        s.sample.Position=i++;
                         goto case 1;
                     case 1:
                         buffer[posn++]=(byte)s.sample.ReadByte();
-                        s.sample.Position=i;
                         break;
                     default:
                         break;

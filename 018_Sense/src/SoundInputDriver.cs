@@ -84,7 +84,7 @@ namespace sndCrdInDrv
 			this.devInfo = devInfo;
 			capture = new Capture(devInfo.DriverGuid);
 			captureCaps = capture.Caps;
-			captureBufferDescription = defaultCaptureBufferDescription;
+			captureBufferDescription = InitializeDefaultCaptureBufferDescription(); // a description of its own
 
 			if (captureCaps.Channels == 2)
 				this.Channels = sndCrdInDrv.Channels.STEREO;
@@ -123,7 +123,17 @@ namespace sndCrdInDrv
 			{
 				disposed = true;
 				if (disposing)
+				{
 					this.Stop();
+					waitingThread.Abort();
+					lock (objectLock)
+					{
+						if (notify != null) notify.Dispose();
+						if (captureBuffer != null) captureBuffer.Dispose();
+					}
+					capture.Dispose();
+					bufferFullEvent.Close();
+				}
 			}
 		}
 
@@ -205,7 +215,7 @@ namespace sndCrdInDrv
 			}
 			set
 			{
-				Rates minRate = Rates.R_11KHz;
+				Rates minRate = value;
 				Rates maxRate = Rates.R_96KHz;
 
 				foreach (SoundInputChannel s in registeredSoundInputChannels)
@@ -219,8 +229,8 @@ namespace sndCrdInDrv
 				lock (descriptionLock)
 				{
 					WaveFormat wf = captureBufferDescription.Format;
-					wf.SamplesPerSecond = (Int32) value;
-					wf.AverageBytesPerSecond = wf.BlockAlign * (Int32) value;
+					wf.SamplesPerSecond = (Int32) minRate;
+					wf.AverageBytesPerSecond = wf.BlockAlign * (Int32) minRate;
 					captureBufferDescription.Format = wf;
 				}
 				if (state == DeviceDriver.States.Start)
@@ -259,7 +269,7 @@ namespace sndCrdInDrv
 			}
 			set
 			{
-				Bps minBits = Bps.B_8Bits;
+				Bps minBits = value;
 				SoundInputChannel s;
 				WaveFormat wf;
 				UInt32 bufSize;
@@ -276,8 +286,8 @@ namespace sndCrdInDrv
 				{
 					wf = captureBufferDescription.Format;
 					bufSize = BufferSize;
-					wf.BitsPerSample = (Int16) value;
-					wf.BlockAlign = (Int16) (wf.Channels * (Int16) value / 8);
+					wf.BitsPerSample = (Int16) minBits;
+					wf.BlockAlign = (Int16) (wf.Channels * (Int16) minBits / 8);
 					wf.AverageBytesPerSecond = wf.BlockAlign * wf.SamplesPerSecond;
 					captureBufferDescription.Format = wf;
 					// Helps prevent buffer fill accumulation
@@ -435,6 +445,7 @@ namespace sndCrdInDrv
 
 		protected virtual void StartAcquisition()
 		{
+			lock (descriptionLock) // the buffer is replaced under the lock it is read under
 			lock (objectLock)
 			{
 				// Test if the capture buffer is free

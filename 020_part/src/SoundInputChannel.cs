@@ -165,12 +165,12 @@ namespace SoundCardInputDriver {
       // Adjust sample rate
       skip += (int)s.rate / (int)currentRate;
       // Adjust sample size
-      skip *= (int)bitsPerSample / (int)s.bps;
+      skip *= (int)s.bps / 8;
       // Adjust channel number
       skip *= (int)s.channels;
 
       // Calulate startposition in memorystream
-      start = (int)(skip * interfaceNumber);
+      start = (int)((int)s.bps / 8 * interfaceNumber);
 
       int copyctr;
       if (skip * bufferSize > s.length) {
@@ -185,9 +185,9 @@ namespace SoundCardInputDriver {
       s.sample.Read(osample, 0, copyctr * skip - start);
       int i = 0; int j = 0;
 
-      while (i < copyctr) {
+      while (i < copyctr * bytePerSample) {
         nsample[i] = osample[j];
-        if (bitsPerSample > s.bps) {
+        if (bitsPerSample == Bps.B_16Bits) {
           nsample[i + 1] = osample[j + 1];
         }
         i += bytePerSample;

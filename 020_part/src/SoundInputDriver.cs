@@ -160,9 +160,10 @@ namespace SoundCardInputDriver {
     }
 
     protected virtual void StartAcquisition() {
-      CaptureBufferDescription captureBufferDescription = new CaptureBufferDescription();
+      captureBufferDescription = new CaptureBufferDescription();
       WaveFormat waveFormat = new WaveFormat();
 
+      lock (descriptionLock) // the buffer is replaced under the lock it is read under
       lock (objectLock) {
         captureBufferDescription.BufferBytes = bufferSize * ((int)bitsPerSample / 8) * (int)channels;
 
@@ -237,9 +238,10 @@ namespace SoundCardInputDriver {
 
         localpcmsample.sample = localsample;
 
-        // Set current PCM sample
+        // Set current PCM sample, on a stream of its own: the event's stream is released below
         lock (sampleLock) {
           currentPcmSample = localpcmsample;
+          currentPcmSample.sample = new MemoryStream(localsample.ToArray());
         }
 
         // Invoke the event
