@@ -81,14 +81,7 @@ public class OlderCopiesTests
         Assert.Equal(2, driver.BlockAlign);
 
         // a 16-bit channel takes both bytes of its own sample in each stereo frame
-        byte[] frames = new byte[4 * 128];
-        for (int k = 0; k < 128; k++)
-        {
-            frames[4 * k] = (byte)k;
-            frames[4 * k + 1] = 1;
-            frames[4 * k + 2] = 0xAA;
-            frames[4 * k + 3] = 0xBB;
-        }
+        byte[] frames = SoundCardTests.StereoFrames(128);
         channel.BitsPerSample = Bps.B_16Bits;
         PcmSample pcm = new PcmSample { rate = Rates.R_11KHz, bps = Bps.B_16Bits, blockAlign = 4, length = frames.Length, channels = Channels.STEREO, sample = new System.IO.MemoryStream(frames) };
         byte[] converted = ((DataSet)typeof(SoundInputChannel).GetMethod("Convert", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(channel, new object[] { pcm })).Buffer;

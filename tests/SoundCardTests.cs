@@ -84,14 +84,7 @@ public class SoundCardTests : IClassFixture<DriverTestWindow>
             Assert.Equal(1024u, fixture.Driver.BufferSize);
 
             // the channel's own bytes of each frame, captured at its rate and below it
-            byte[] frames = new byte[4 * 1024];
-            for (int k = 0; k < 1024; k++)
-            {
-                frames[4 * k] = (byte)k;
-                frames[4 * k + 1] = 1;
-                frames[4 * k + 2] = 0xAA;
-                frames[4 * k + 3] = 0xBB;
-            }
+            byte[] frames = StereoFrames(1024);
             MethodInfo convert = typeof(SoundInputChannel).GetMethod("Convert", BindingFlags.NonPublic | BindingFlags.Instance);
             foreach (Rates captureRate in new[] { Rates.R_22KHz, Rates.R_11KHz })
             {
@@ -126,6 +119,20 @@ public class SoundCardTests : IClassFixture<DriverTestWindow>
         samples.Value = null;
         Thread.Sleep(300);
         Assert.Null(samples.Value);
+    }
+
+    // Stereo 16-bit frames: the first channel's sample k is (1, k & 0xFF), the second's is (0xBB, 0xAA)
+    internal static byte[] StereoFrames(int count)
+    {
+        byte[] frames = new byte[4 * count];
+        for (int k = 0; k < count; k++)
+        {
+            frames[4 * k] = (byte)k;
+            frames[4 * k + 1] = 1;
+            frames[4 * k + 2] = 0xAA;
+            frames[4 * k + 3] = 0xBB;
+        }
+        return frames;
     }
 
     [Fact]
