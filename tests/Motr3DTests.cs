@@ -30,7 +30,8 @@ public class RecordingImplementation : Motr3DImplementation
     public override Lighting EnableLighting { get; set; }
     public override bool DepthBuffer { get; set; }
     public override void InitializeImplementation(Control viewport) { Calls.Add("initialize"); }
-    public override void ResetRenderingEngine() { }
+    public Thread ResetThread;
+    public override void ResetRenderingEngine() { ResetThread = Thread.CurrentThread; }
     protected override void DisposeRenderingEngine() { }
     public override void Target(Camera camera)
     {
@@ -73,6 +74,19 @@ public class Motr3DTests
         Math32Tests.AssertAt(1, 2, 4, child.PositionInWorld);
         parent.Scale(2);
         Math32Tests.AssertAt(1, 2, 5, child.PositionInWorld);
+
+        child.MoveTo(new Vertex(0, 0, 0)); // a position in the world, under a moved, turned and scaled parent
+        Math32Tests.AssertAt(0, 0, 0, child.PositionInWorld);
+        float[] rotated = null;
+        child.Rotated += (sender, x, y, z) => rotated = new[] { x, y, z };
+        child.Rotate(10, 20, 30); // roll about Z, pitch about X, yaw about Y
+        Assert.Equal(new[] { 20f, 30f, 10f }, rotated);
+
+        Reference other = new Reference();
+        other.AddChild(child); // moved to another parent: it has one
+        Assert.DoesNotContain(child, parent.Children);
+        parent.Dispose();
+        Assert.False(child.Disposed);
     }
 
     [Fact]
@@ -95,6 +109,19 @@ public class Motr3DTests
         points.GeneratePointList(new float[] { 1, 2 }, new float[] { 3, 4 }, new float[] { 5, 6 });
         Math32Tests.AssertAt(2, 4, 6, points.Vertices[1]);
         Assert.Equal(Color.Red.ToArgb(), points.Vertices[1].color);
+        points.Transparency = 128;
+        Assert.Equal(Color.FromArgb(128, Color.Red).ToArgb(), points.Vertices[1].color);
+        points.Color = Color.Blue;
+        Assert.Equal(Color.FromArgb(128, Color.Blue).ToArgb(), points.Vertices[1].color);
+
+        // each face of a cube turns the same side outwards, so that culling keeps them all
+        Cube cube = new Cube(1, 1, 1);
+        Vertex center = new Vertex(0.5f, 0.5f, 0.5f);
+        for (int t = 0; t < cube.Indices.Length; t += 3)
+        {
+            Vertex a = cube.Vertices[cube.Indices[t]], b = cube.Vertices[cube.Indices[t + 1]], c = cube.Vertices[cube.Indices[t + 2]];
+            Assert.True(Vertex.DotProduct(Vertex.CrossProduct(b - a, c - a), a + b + c - center - center - center) > 0);
+        }
 
         Surface surface = new Surface(3, 2, 0.5f);
         Assert.Equal(6, surface.Vertices.Length);
@@ -147,6 +174,10 @@ public class Motr3DTests
         form.Controls.Add(viewport);
         form.Show();
         Assert.True(Wait.Until(() => implementation.Calls.Contains("display")));
+        implementation.ResetThread = null;
+        viewport.Width += 20; // the engine is reset by the render thread, between its frames
+        Assert.True(Wait.Until(() => implementation.ResetThread != null));
+        Assert.NotSame(Thread.CurrentThread, implementation.ResetThread);
         typeof(Control).GetMethod("DestroyHandle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewport, null);
         Thread.Sleep(100);
         int calls = implementation.Calls.Count;

@@ -121,7 +121,7 @@ public class SoundCardTests : IClassFixture<DriverTestWindow>
         Assert.Null(samples.Value);
     }
 
-    // Stereo 16-bit frames: the first channel's sample k is (1, k & 0xFF), the second's is (0xBB, 0xAA)
+    // Stereo 16-bit frames: the bytes of the first channel's sample k are k and 1, those of the second's 0xAA and 0xBB
     internal static byte[] StereoFrames(int count)
     {
         byte[] frames = new byte[4 * count];

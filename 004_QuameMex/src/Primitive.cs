@@ -144,9 +144,8 @@ namespace Engine3D.Primitives
                         {
                             OnMouseDown(args);
                             isMouseDown = true;   
+                            OnClick(args); // once a press
                         }  
-                        
-                        OnClick(args);
                     }
                 }
             }

@@ -320,28 +320,25 @@ namespace Engine3D
 			dest[0,0] = src[0,0];
             dest[1,0] = src[0,1];
             dest[2,0] = src[0,2];
-            dest[3,0] = 0.0f;
+            dest[3,0] = src[0,3];
 
             dest[0,1] = src[1,0];
             dest[1,1] = src[1,1];
             dest[2,1] = src[1,2];
-            dest[3,1] = 0.0f;
+            dest[3,1] = src[1,3];
 
             dest[0,2] = src[2,0];
             dest[1,2] = src[2,1];
             dest[2,2] = src[2,2];
-            dest[3,2] = 0.0f;
+            dest[3,2] = src[2,3];
 
-			dest[0,3] = -src[0,3]*dest[0,0] + -src[1,3]*dest[0,1] 
-						+ -src[2,3]*dest[0,2];
+			dest[0,3] = src[3,0];
 			
-			dest[1,3] = -src[0,3]*dest[1,0] + -src[1,3]*dest[1,1] 
-						+ -src[2,3]*dest[1,2];
+			dest[1,3] = src[3,1];
 			
-			dest[2,3] = -src[0,3]*dest[2,0] + -src[1,3]*dest[2,1] 
-						+ -src[2,3]*dest[2,2];
+			dest[2,3] = src[3,2];
 
-            dest[3,3] = 1.0f;
+            dest[3,3] = src[3,3];
 
 			return dest;
 		}

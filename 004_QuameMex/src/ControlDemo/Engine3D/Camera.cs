@@ -719,7 +719,9 @@ namespace Engine3D
 				// framerate counting
 				if(this.countFramerate)
 				{
-					this.currentFramerate =(this.currentFramerate+1/(DateTime.Now.Ticks - lastFrame.Ticks)) / 2;
+					DateTime now = DateTime.Now; // frames a second, from the ticks since the last frame
+					this.currentFramerate =(this.currentFramerate+TimeSpan.TicksPerSecond/Math.Max(1, now.Ticks - lastFrame.Ticks)) / 2;
+					this.lastFrame = now;
 				}
 				// render the scene
 				engine.BeginRendering ();
@@ -888,6 +890,7 @@ namespace Engine3D
 		/// <param name="proj">One of the value represented in <see cref="Engine3D.Projection"/>.</param>
 		virtual protected void ChangeProjection(Projection proj)
 		{
+			this.currentProjection = proj;
 			if(proj == Projection.PERSPECTIVE)
 			{
 				this.engine.SetPerspectiveProjection(this.fieldOfView, this.aspectRatio, this.nearClipDistance, this.farClipDistance);

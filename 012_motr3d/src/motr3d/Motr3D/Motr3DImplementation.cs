@@ -40,10 +40,13 @@ namespace Motr3D
         protected abstract IObject3DImplementation MakeImplementation(Object3D object3D);
 
         /// <summary>
-        /// Directs the following drawing into the render target of the camera's implementation.
+        /// Directs the following drawing into the render target of the camera's implementation. Null stands
+        /// for the view, which an implementation that draws the cameras into it targets in its override.
         /// </summary>
         public virtual void Target(Camera camera)
         {
+            if (camera == null)
+                return;
             ((ICameraImplementation)GetImplementation(camera)).Target();
             renderWidth = camera.Width;
             renderHeight = camera.Height;

@@ -17,6 +17,7 @@ namespace Motr3D
         protected IMotr3DImplementation implementation;
         protected List<Camera> cameras = new List<Camera>();
         private Thread renderThread;
+        private volatile bool resetRequested; // set on resize, done by the render thread between frames
 
         public Motr3DViewport(IMotr3DImplementation implementation)
         {
@@ -126,6 +127,11 @@ namespace Motr3D
         {
             while (IsHandleCreated) // ends with the window
             {
+                if (resetRequested)
+                {
+                    resetRequested = false;
+                    implementation.ResetRenderingEngine();
+                }
                 Render();
                 Thread.Sleep(RENDER_INTERVAL_MS);
             }
@@ -144,7 +150,7 @@ namespace Motr3D
         {
             base.OnResize(e);
             if (renderThread != null)
-                implementation.ResetRenderingEngine();
+                resetRequested = true;
         }
 
         #region Events handed on to the cameras

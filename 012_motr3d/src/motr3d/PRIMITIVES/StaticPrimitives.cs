@@ -19,7 +19,7 @@ namespace Motr3D.Primitives
 				base.Color = value;
 				Monitor.Enter(this);
 				for(uint i= 0; i < vertices.Length; ++i) {
-					vertices[i].color = value.ToArgb() + (this.Transparency << 24);
+					vertices[i].color = (value.ToArgb() & 0x00FFFFFF) | (this.Transparency << 24);
 				}
 				OnColorChanged();
 
@@ -35,7 +35,7 @@ namespace Motr3D.Primitives
 				Monitor.Enter(this);
 				for(uint i= 0; i < vertices.Length; ++i) {
 					ref Vertex v = ref vertices[i];
-					v.color =  Color.ToArgb() + (value << 24);
+					v.color =  (Color.ToArgb() & 0x00FFFFFF) | (value << 24);
 				}
 				Monitor.Exit(this);
 				base.Transparency = value;

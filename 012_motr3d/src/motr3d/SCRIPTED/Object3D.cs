@@ -319,6 +319,7 @@ namespace Motr3D
         /// 	The Object3D to be added as a child of this instance.
         /// </param>
         public virtual void AddChild (Object3D child) {
+            child.Parent.RemoveChild (child); // an Object3D has one parent
             lock(object3DLock) {
                 this.children.Add (child);
                 child.Parent = this;
@@ -440,7 +441,8 @@ namespace Motr3D
         /// 	the new position.
         /// </param>
         public virtual void MoveTo (Vertex vertex) {
-            Translate (vertex - this.PositionInWorld);
+            vertex.Transform (Matrix44.Inverse (parent.WorldTransformMatrix)); // the position in the parent's coordinates
+            currentTranslationMatrix = Matrix44.Translation (vertex.x, vertex.y, vertex.z);
         }
 
 
@@ -458,7 +460,7 @@ namespace Motr3D
         /// Z position
         /// </param>
         public virtual void MoveTo (float x, float y, float z) {
-            Translate (new Vertex (x, y, z) - this.PositionInWorld);
+            MoveTo (new Vertex (x, y, z));
         }
 
         public virtual void ResetPosition () {
@@ -520,7 +522,7 @@ namespace Motr3D
             rotationX += pitch;
             rotationY += yaw;
             this.currentRotationMatrix = Matrix44.Rotation (rotationZ, rotationX, rotationY);
-            OnRotated (roll, yaw, pitch);
+            OnRotated (pitch, yaw, roll);
         }
 
         /// <summary>
@@ -660,9 +662,12 @@ namespace Motr3D
 
         public void Draw (Camera camera) {
             if(Monitor.TryEnter(this, OBJECT_DRAW_TIMEOUT_MS)) {
-                OnDrawing(camera);
-                DrawSelf (camera);
-                Monitor.Exit(this);
+                try {
+                    OnDrawing(camera);
+                    DrawSelf (camera);
+                } finally {
+                    Monitor.Exit(this);
+                }
             }
         }
         public bool Lock() {

@@ -98,8 +98,8 @@ namespace Engine3D.Primitives
 											 };
 			indices = new short[] {
 										 0, 1, 2, 0, 2, 3,	//	bottom
-										 0, 5, 1, 0, 5, 4,	//	front
-										 0, 4, 7, 0, 7, 3,	//	left
+										 0, 5, 1, 0, 4, 5,	//	front
+										 0, 7, 4, 0, 3, 7,	//	left
 										 3, 6, 7, 3, 2, 6,	//	back
 										 4, 7, 6, 4, 6, 5,	//	top
 										 1, 5, 2, 5, 6, 2,	//	right

@@ -259,6 +259,7 @@ namespace Engine3D
         /// <param name="child">The Object3D to add as a child.</param>
         public virtual void AddChild(Object3D child)
         {
+            child.Parent.RemoveChild(child); // an Object3D has one parent
             lock(object3DLock)
             {
                 children.Add(child);
@@ -439,7 +440,7 @@ namespace Engine3D
         /// <param name="vertex">The translation vertex.</param>
         public virtual void MoveTo(VertexStruct vertex)
         {
-            Translate((vertex - PositionInWorld));
+            currentTranslationMatrix = Matrix.Translation(vertex.x, vertex.y, vertex.z);
         }
 
         /// <summary>
@@ -450,7 +451,7 @@ namespace Engine3D
         /// <param name="z">The offset on the Z axis.</param>
         public virtual void MoveTo(float x, float y, float z)
         {
-            Translate((new VertexStruct(x, y, z) - PositionInWorld));
+            currentTranslationMatrix = Matrix.Translation(x, y, z);
         }
 
         /// <summary>
@@ -496,7 +497,7 @@ namespace Engine3D
             rotationX += pitch;
             rotationY += yaw;
             currentRotationMatrix = Matrix.Rotation(rotationZ,rotationX,rotationY);
-            OnRotated(roll, yaw, pitch);
+            OnRotated(pitch, yaw, roll);
         }
 
         /// <summary>
@@ -547,6 +548,9 @@ namespace Engine3D
         /// </summary>
         public virtual void ResetRotation()
         {
+            rotationX = 0;
+            rotationY = 0;
+            rotationZ = 0;
             currentRotationMatrix = Matrix.Identity;
         }
 

@@ -69,8 +69,8 @@ namespace Motr3D.Primitives
 
             Indices = new short[] {
                        0, 1, 2, 0, 2, 3,    // Bottom of CUbe
-                       0, 5, 1, 0, 5, 4,    // Front of cube
-                       0, 4, 7, 0, 7, 3,    // Left side of cube
+                       0, 5, 1, 0, 4, 5,    // Front of cube
+                       0, 7, 4, 0, 3, 7,    // Left side of cube
                        3, 6, 7, 3, 2, 6,    // Right side of cube
                        4, 7, 6, 4, 6, 5,    // Top of Cube
                        1, 5, 2, 5, 6, 2     // Back of cube

@@ -53,7 +53,7 @@ namespace Motr3D.Primitives
 					{
 						for (int j = 0; j < this.y.GetLength(0); j++)
 						{
-							this.Vertices[i * this.z.GetLength(0) + j].y = this.y[i][j];
+							this.Vertices[i * this.y.GetLength(0) + j].y = this.y[i][j];
 						}
 					}
 				}
@@ -192,15 +192,15 @@ namespace Motr3D.Primitives
 			int tempLen = 0;
 
 
-			if ((this.x.GetLength(0) < this.y.GetLength(0)) || (this.x.GetLength(0) < this.z.GetLength(0)))
+			if ((this.x.GetLength(0) <= this.y.GetLength(0)) && (this.x.GetLength(0) <= this.z.GetLength(0)))
 			{
 				depth = this.x.GetLength(0);
 			}
-			else if ((this.y.GetLength(0) < this.x.GetLength(0)) || (this.y.GetLength(0) < this.z.GetLength(0)))
+			else if ((this.y.GetLength(0) <= this.x.GetLength(0)) && (this.y.GetLength(0) <= this.z.GetLength(0)))
 			{
 				depth = this.y.GetLength(0);
 			}
-			else if ((this.z.GetLength(0) < this.y.GetLength(0)) || (this.z.GetLength(0) < this.x.GetLength(0)))
+			else if ((this.z.GetLength(0) <= this.y.GetLength(0)) && (this.z.GetLength(0) <= this.x.GetLength(0)))
 			{
 				depth = this.z.GetLength(0);
 			}

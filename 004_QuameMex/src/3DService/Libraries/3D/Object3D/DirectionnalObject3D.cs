@@ -19,6 +19,8 @@ namespace Engine3D
         public virtual void PointAt(VertexStruct target)
         {
             this.target = target;
+            if(OnReTarget != null)
+                OnReTarget(this, EventArgs.Empty);
         }
         public virtual void PointAt(float tX, float tY, float tZ)
         {
