@@ -266,8 +266,7 @@ namespace DataSetVisualizer
 			set
 			{
 				this.displayType = value;
-				lock (dataSetLock) // the update thread draws the dataset under this lock
-					this.SetDisplayStyle();
+				this.SetDisplayStyle();
 				this.updateDisplay.Set();
 			}
 		}
@@ -289,8 +288,7 @@ namespace DataSetVisualizer
 				
 				this.displayStyle = value;
 				// refresh
-				lock (dataSetLock) // the update thread draws the dataset under this lock
-					this.SetDisplayStyle();
+				this.SetDisplayStyle();
 				this.displayStyleResH.Advertise(new object[]{value});
 				this.updateDisplay.Set();
 			}
@@ -511,8 +509,7 @@ namespace DataSetVisualizer
 
 				this.displayType = DataSetVisualizer.DisplayType.LINE;
 			}
-			lock (dataSetLock) // the update thread draws the dataset under this lock
-				this.SetDisplayStyle();			
+			this.SetDisplayStyle();			
 		}
 
 		/// <summary>
@@ -520,75 +517,78 @@ namespace DataSetVisualizer
 		/// </summary>
 		protected virtual void SetDisplayStyle()
 		{
-			// setup main datasetobject if mode is line
-			if (displayType == DisplayType.LINE) // 1 dimensional data
+			lock (dataSetLock) // the update thread draws the dataset under this lock
 			{
-				// dispose last dataset if its there, and there is one to replace it
-				if (dataSet != null && displayStyle != DisplayStyle.BARGRAPH)
+				// setup main datasetobject if mode is line
+				if (displayType == DisplayType.LINE) // 1 dimensional data
 				{
-					dataSet.Dispose();
-				}
+					// dispose last dataset if its there, and there is one to replace it
+					if (dataSet != null && displayStyle != DisplayStyle.BARGRAPH)
+					{
+						dataSet.Dispose();
+					}
 				
 
-				switch (displayStyle)
+					switch (displayStyle)
+					{
+						case DisplayStyle.POINTS:
+
+							dataSet = new PointList(1);
+							break;
+
+						case DisplayStyle.BARGRAPH:
+
+							break;
+						case DisplayStyle.SOLID:
+
+							// cant make graph in 1D
+							lock (dataSetLock)
+							{
+								dataSet = new Surface(2, 2, 0.01f);
+								(dataSet as Surface).FillMode = FillMode.Solid;
+								break;
+							}
+						
+						case DisplayStyle.WIREFRAME:
+							lock (dataSetLock)
+							{
+								dataSet = new LineStrip(1f, 2);
+								break;
+							}
+					}
+				}
+				else // multi dimensional data, no bar graph
 				{
-					case DisplayStyle.POINTS:
+					// check whether the old one was a surface, if not dispose and create new
+					if (!(dataSet is Surface))
+					{
+						this.dataSet.Dispose();
+						dataSet = new Surface(2, 2, 0.01f);
+					}
 
-						dataSet = new PointList(1);
-						break;
-
-					case DisplayStyle.BARGRAPH:
-
-						break;
-					case DisplayStyle.SOLID:
-
-						// cant make graph in 1D
-						lock (dataSetLock)
-						{
-							dataSet = new Surface(2, 2, 0.01f);
+					switch (displayStyle)
+					{
+						case DisplayStyle.POINTS:
+							(dataSet as Surface).FillMode = FillMode.Point;
+						
+							break;
+						case DisplayStyle.SOLID:
 							(dataSet as Surface).FillMode = FillMode.Solid;
 							break;
-						}
-						
-					case DisplayStyle.WIREFRAME:
-						lock (dataSetLock)
-						{
-							dataSet = new LineStrip(1f, 2);
+						case DisplayStyle.WIREFRAME:
+							(dataSet as Surface).FillMode = FillMode.Wireframe;
 							break;
-						}
+						case DisplayStyle.BARGRAPH:
+							break;
+					}
 				}
+
+				// apply the opacity, it will not change because in 1 or 3 Dimensions, it takes the same
+				this.dataSet.Transparency = this.transparency;
+				this.dataSet.Color = this.singleColor;
+
+				this.dataSetOrigin.AddChild(this.dataSet);
 			}
-			else // multi dimensional data, no bar graph
-			{
-				// check whether the old one was a surface, if not dispose and create new
-				if (!(dataSet is Surface))
-				{
-					this.dataSet.Dispose();
-					dataSet = new Surface(2, 2, 0.01f);
-				}
-
-				switch (displayStyle)
-				{
-					case DisplayStyle.POINTS:
-						(dataSet as Surface).FillMode = FillMode.Point;
-						
-						break;
-					case DisplayStyle.SOLID:
-						(dataSet as Surface).FillMode = FillMode.Solid;
-						break;
-					case DisplayStyle.WIREFRAME:
-						(dataSet as Surface).FillMode = FillMode.Wireframe;
-						break;
-					case DisplayStyle.BARGRAPH:
-						break;
-				}
-			}
-
-			// apply the opacity, it will not change because in 1 or 3 Dimensions, it takes the same
-			this.dataSet.Transparency = this.transparency;
-			this.dataSet.Color = this.singleColor;
-
-			this.dataSetOrigin.AddChild(this.dataSet);
 		}
 
 		public void OnFocused()
