@@ -44,11 +44,11 @@ namespace ModuleParadigm.Diagnostic
             ports.Add(diagnosticInfoPort);
 
         
-            OperationRessourceHandler r1 = 
+            OperationRessourceHandler resh = 
                 new OperationRessourceHandler("DisplayMessage", this);
-            r1.RessourceName = "*";
-            r1.Enqueue = true;
-            diagnosticInfoPort.AddRessourceHandler(r1);
+            resh.RessourceName = "*";
+            resh.Enqueue = true;
+            diagnosticInfoPort.AddRessourceHandler(resh);
         }
 
         protected virtual void DisplayMessage(IMessage m)

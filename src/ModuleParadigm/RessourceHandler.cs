@@ -100,9 +100,7 @@ namespace ModuleParadigm
 
         public virtual bool AsyncInvoke()
         {
-            bool success = Invoke(lastMessage);
-            
-            return success;
+            return Invoke(lastMessage);
         }
 
         public virtual bool Invoke(IMessage message)

@@ -88,9 +88,8 @@ namespace ModuleParadigm
 
         public virtual void Listen(IPort p, string listenedRessource, string targetRessource)
         {
-            URL url = p.URL;
             IResponse listenConnection =
-                (IResponse)new Response(new URL(url.Module, p.URL.Port, listenedRessource, p),
+                new Response(new URL(p.URL.Module, p.URL.Port, listenedRessource, p),
                     new URL(this.url.Module, this.url.Port, targetRessource, this), true);
 
             listening.Add(listenConnection);
