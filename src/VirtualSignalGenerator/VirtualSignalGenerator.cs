@@ -48,7 +48,7 @@ namespace VirtualSignalGenerator
         private int intervalMs = 100;
         private int samplesPerPeriod = 100;
         private int periodLengthMs = 10;
-        private int periodNumber = 1000;
+        private int numberOfSamples = 1000;
         private float lowerRef = -1f;
         private float upperRef = 1f;
         private volatile bool invalid = true;
@@ -133,10 +133,10 @@ namespace VirtualSignalGenerator
 
         public int NumberOfSamples
         {
-            get { return periodNumber; }
+            get { return numberOfSamples; }
             set 
             { 
-                periodNumber = value;
+                numberOfSamples = value;
                 this.generateEvent.Set();
             }
         }
@@ -188,11 +188,10 @@ namespace VirtualSignalGenerator
             {
 				//Wait for event, when a paramater changed or signalType changed
                 this.generateEvent.WaitOne();
-                int intervall = this.intervalMs;
                 ISignalGenerator sig = this.signal;
                 int samples = this.samplesPerPeriod;
                 int periodLength = this.periodLengthMs;
-                int number = this.periodNumber;
+                int number = this.numberOfSamples;
                 float lower = this.lowerRef;
                 float upper = this.upperRef;
 
