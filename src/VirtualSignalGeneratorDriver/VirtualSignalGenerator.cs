@@ -33,7 +33,7 @@ namespace VirtualSignalGeneratorDriver {
 		private int intervalMs = 100;
 		private int samplesPerPeriod = 100;
 		private int periodLengthMs = 10;
-		private int periodNumber = 1000;
+		private int numberOfSamples = 1000;
 		private float lowerRef = -1, upperRef = 1;
 		private Thread signalGeneratorThread;
 
@@ -124,9 +124,9 @@ namespace VirtualSignalGeneratorDriver {
 			}
 		}
 		public int NumberOfSamples {
-			get { return periodNumber; }
+			get { return numberOfSamples; }
 			set { 
-				periodNumber = value;
+				numberOfSamples = value;
 				generateEvent.Set ();
 			}
 		}
@@ -157,10 +157,9 @@ namespace VirtualSignalGeneratorDriver {
 				byte[] samples, int_samples;
 				{
 					ISignalGenerator  tmp_signalType = signal;
-					int tmp_intervalMs = intervalMs;
 					int tmp_samplesPerPeriod = samplesPerPeriod;
 					int tmp_periodLengthMs = periodLengthMs;
-					int tmp_numberSamples = periodNumber;
+					int tmp_numberSamples = numberOfSamples;
 					float tmp_lowReference = lowerRef, tmp_upReference = upperRef;
 
 					int_samples = tmp_signalType.GenerateSignal (tmp_samplesPerPeriod);
@@ -233,10 +232,10 @@ namespace VirtualSignalGeneratorDriver {
 		public byte[] GenerateSignal(int samples) {
 			var output = new byte[samples];
 			for (int j = 0; j < samples/2; j++) {
-				output[j] = (byte)0;
+				output[j] = 0;
 			}
 			for (int j = samples/2; j < samples; j++) {
-				output[j] = (byte)255;
+				output[j] = 255;
 			}
 			return output;
 		}
