@@ -44,7 +44,7 @@ namespace SoftSigGen
         private int samplesPerPeriod = 100;
         private int periodLengthMs = 10;
         //huuuuuge amount of samples
-        private int periodNumber = 1000;
+        private int numberOfSamples = 1000;
 
         // reference on the lower end of the quantization 
         private float lowerRef = -1f;
@@ -149,8 +149,8 @@ namespace SoftSigGen
         /// </summary>
         public int NumberOfSamples
         {
-            get { return periodNumber; }
-            set { periodNumber = value; generateEvent.Set(); }
+            get { return numberOfSamples; }
+            set { numberOfSamples = value; generateEvent.Set(); }
         }
 
         /// <summary>
@@ -233,7 +233,7 @@ namespace SoftSigGen
                 generateEvent.WaitOne();
                 byte[] sampleRow;
                 byte[] samples = signal.GenerateSignal(this.samplesPerPeriod);
-                sampleRow = new byte[this.periodNumber];
+                sampleRow = new byte[this.numberOfSamples];
 
                 int k = 0;
                 for (int i = 0; k < sampleRow.Length;)

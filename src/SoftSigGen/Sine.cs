@@ -7,10 +7,10 @@ namespace SoftSigGen
         public byte[] GenerateSignal(int samples)
         {
             Byte[] sampleSet = new Byte[samples];
-            double samplingFreq = 2 * Math.PI / samples;
+            double stepSize = 2 * Math.PI / samples;
 
             for (int i = 0; i < samples; i++)
-                sampleSet[i] = (byte)Math.Round((Math.Sin(samplingFreq * i) + 1) * 127.5);
+                sampleSet[i] = (byte)Math.Round((Math.Sin(stepSize * i) + 1) * 127.5);
 
             return sampleSet;
         }
