@@ -27,8 +27,7 @@ namespace Elements.Diagnostic
         {
             if (this.InvokeRequired)
             {
-                DisplayInfoDelegate dd = new DisplayInfoDelegate(DisplayInfo);
-                this.BeginInvoke(dd, new object[] { info });
+                this.BeginInvoke(new DisplayInfoDelegate(DisplayInfo), new object[] { info });
             }
             else
             {

@@ -118,8 +118,7 @@ namespace Elements
         public virtual bool AsyncInvoke()
         {
             // Start the process
-            bool success = Invoke(lastMessage);
-            return success;
+            return Invoke(lastMessage);
         }
 
         // Allows simplified invokation of Request and Response messages
