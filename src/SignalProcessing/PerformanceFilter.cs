@@ -126,9 +126,9 @@ namespace SignalProcessing
             // ...and the block size,...
             UInt16 blockSize = signal.BlockSize;
             // ...how many blocks there are...
-            UInt32 buffer1lentgh = (uint)buffer.Length / blockSize;
+            UInt32 blockCount = (uint)buffer.Length / blockSize;
             // ...and initial the output buffer in the right size.
-            byte[] result = new byte[buffer1lentgh / _decimate * blockSize];
+            byte[] result = new byte[blockCount / _decimate * blockSize];
 
             // Pick one block out of every _decimate blocks.
             for( uint j = 0; j < result.Length; j += blockSize )
