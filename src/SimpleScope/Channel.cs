@@ -109,7 +109,7 @@ namespace SimpleScope
 				source=value;
 				if(source!=0) {
 					sourceURL=dataSources[value-1];
-					((AbstractDriver)(object)sourceURL.Device.Owner).Start();
+					((AbstractDriver)sourceURL.Device.Owner).Start();
 					this.performanceFilter.SignalInputPort.Listen(sourceURL.Device,sourceURL.Ressource,"InputSignal");
 				}
 				this.sourceResH.Advertise(value);
