@@ -181,7 +181,7 @@ namespace sndCrdInDrv
                 //Direct ready-to-use one channel PCM signal
                 return
                 new AnalogDataSet(
-                    s.sample,(float)outputRate,(ushort)1,//make single channel
+                    s.sample,outputRate,1,//make single channel
                     +0.7F,-0.7F);//hardcoded stuff needed. We're guessing here!
             }
             /*else CONVERT!!! */
@@ -209,7 +209,7 @@ namespace sndCrdInDrv
             }
             return
                 new AnalogDataSet(
-                    buffer,(float)outputRate,(ushort)1,//make single channel
+                    buffer,outputRate,1,//make single channel
                     +0.7F,-0.7F);//hardcoded stuff needed. We're guessing here!
         }
         #endregion

@@ -203,7 +203,7 @@ namespace sndCrdInDrv
 			get
 			{
 				WaveFormat wf = captureBufferDescription.Format;
-				switch ((Int32) wf.SamplesPerSecond)
+				switch (wf.SamplesPerSecond)
 				{
 					case 11025:	return Rates.R_11KHz;
 					case 22050:	return Rates.R_22KHz;
@@ -270,7 +270,6 @@ namespace sndCrdInDrv
 			set
 			{
 				Bps minBits = value;
-				SoundInputChannel s;
 				WaveFormat wf;
 				UInt32 bufSize;
 
@@ -330,16 +329,15 @@ namespace sndCrdInDrv
 			}
 			set
 			{
-				UInt32 minBString = 0;
-				SoundInputChannel s;
+				UInt32 minBufferSize = 0;
 				WaveFormat wf;
 				
 				lock(registeredSoundInputChannels)
 				{
-					foreach (SoundInputChannel s2 in registeredSoundInputChannels)
-						if (s2.BufferSize > minBString) minBString = s2.BufferSize;
+					foreach (SoundInputChannel s in registeredSoundInputChannels)
+						if (s.BufferSize > minBufferSize) minBufferSize = s.BufferSize;
 				}
-				if (minBString == this.BufferSize) return;
+				if (minBufferSize == this.BufferSize) return;
 
 				if ((value < 128) || ((value % 2) == 1))
 					throw new ArgumentOutOfRangeException("Buffer Size", "The buffer size must be even and higher than 128 samples");
@@ -522,7 +520,7 @@ namespace sndCrdInDrv
 					ps.channels = Channels;
 					ms = new MemoryStream();
 	
-					captureBuffer.Read(0, ms, (Int32) bufferBytes, LockFlag.None);
+					captureBuffer.Read(0, ms, bufferBytes, LockFlag.None);
 				}
 				ps.sample = ms;
 				lock (sampleLock) currentPcmSample = ps;

@@ -28,15 +28,15 @@ namespace sndCrdInDrv.Test
 			deviceTreeView.Nodes.Clear();
 			foreach (DriverDataInterface dt in soundInputEnumerator.Drivers)
 			{
-				SoundInputChannelControlGUI dtc = new SoundInputChannelControlGUI();
-				DriverTestControlGUI Dtc = new DriverTestControlGUI();
+				SoundInputChannelControlGUI channelGUI = new SoundInputChannelControlGUI();
+				DriverTestControlGUI testGUI = new DriverTestControlGUI();
 				deviceTreeView.Nodes.Add(dt.ModuleName);
-				deviceLayoutPanel.Controls.Add(dtc, deviceLayoutPanelColumn, 0);
-				deviceLayoutPanel.Controls.Add(Dtc, deviceLayoutPanelColumn++, 1);
-				dtc.RegisterWithSettingsPort(dt.SettingsPort);
-				Dtc.InterfacePort.Connect(dt.SettingsPort);
-				Dtc.InterfacePort.Listen(((SoundInputChannel)(object)dt).SamplePort, "Sample", "DisplaySampleInfo");
-				dtc.UpdateGUI();
+				deviceLayoutPanel.Controls.Add(channelGUI, deviceLayoutPanelColumn, 0);
+				deviceLayoutPanel.Controls.Add(testGUI, deviceLayoutPanelColumn++, 1);
+				channelGUI.RegisterWithSettingsPort(dt.SettingsPort);
+				testGUI.InterfacePort.Connect(dt.SettingsPort);
+				testGUI.InterfacePort.Listen(((SoundInputChannel)dt).SamplePort, "Sample", "DisplaySampleInfo");
+				channelGUI.UpdateGUI();
 			}
 			deviceTreeView.EndUpdate();
         }
