@@ -37,15 +37,15 @@ namespace SoundCardInputDriver {
         try {
           DeviceInformation captureDeviceInformation
               = (DeviceInformation)captureDevicesCollection.Current;
-          SoundInputDriver ssid = new SoundInputDriver(captureDeviceInformation);
+          SoundInputDriver driver = new SoundInputDriver(captureDeviceInformation);
 
-          for (uint j = 0; j < (uint)ssid.Channels; j++) {
-            SoundInputChannel channel = new SoundInputChannel(ssid, j);
+          for (uint j = 0; j < (uint)driver.Channels; j++) {
+            SoundInputChannel channel = new SoundInputChannel(driver, j);
             dataInterfaces.Add(channel);
-            ssid.RegisterSoundInputChannel(channel);
+            driver.RegisterSoundInputChannel(channel);
           }
 
-          soundInputDrivers.Add(ssid);
+          soundInputDrivers.Add(driver);
 
         } catch (NullReferenceException) {
         }
