@@ -19,8 +19,7 @@ namespace Motr3D.Demo
 
         public Planet(string name, Color color, float radius, float inclination, float rotation, float distance, float period)
         {
-            DateTime d = DateTime.Now;
-            lastRotation = d.Ticks;
+            lastRotation = DateTime.Now.Ticks;
 
             orbit = new Reference();
             planet = new Sphere(radius, 20, 20);

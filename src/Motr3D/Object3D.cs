@@ -478,9 +478,8 @@ namespace Motr3D
         /// Vertex.
         /// </param>
         public virtual void DirectionnalTranslate (Vertex vertex) {
-            Vertex v = vertex;
-            v.Transform (currentRotationMatrix);
-            Translate (v);
+            vertex.Transform (currentRotationMatrix);
+            Translate (vertex);
         }
 
         /// <summary>

@@ -30,7 +30,7 @@ namespace Motr3D.Primitives
 				return color;
 			}
 			set {
-				color = Color.FromArgb((int) transparency, value);
+				color = Color.FromArgb(transparency, value);
 				OnColorChanged();
 				OnPrimitiveChanged();
 
@@ -50,7 +50,7 @@ namespace Motr3D.Primitives
 				return transparency;
 			}
 			set {
-				color = Color.FromArgb((int) value, color);
+				color = Color.FromArgb(value, color);
 				transparency = value;
 				OnColorChanged();
 				OnPrimitiveChanged();

@@ -34,8 +34,7 @@ namespace Motr3D.Primitives
 			set {
 				Monitor.Enter(this);
 				for(uint i= 0; i < vertices.Length; ++i) {
-					ref Vertex v = ref vertices[i];
-					v.color =  (Color.ToArgb() & 0x00FFFFFF) | (value << 24);
+					vertices[i].color =  (Color.ToArgb() & 0x00FFFFFF) | (value << 24);
 				}
 				Monitor.Exit(this);
 				base.Transparency = value;
