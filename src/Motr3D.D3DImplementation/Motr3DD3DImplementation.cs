@@ -318,8 +318,7 @@ namespace Motr3D.D3DImplementation
             }
             else if(object3D is Motr3D.Primitives.Text2D)
             {
-                Motr3D.Primitives.Text2D primitive=(Motr3D.Primitives.Text2D)object3D;
-                return new Motr3D.D3DImplementation.Implementations.D3DText2D(primitive,this.device);
+                return new Motr3D.D3DImplementation.Implementations.D3DText2D((Motr3D.Primitives.Text2D)object3D,this.device);
             }
             else if(object3D is Motr3D.Primitives.PointList)
             {
@@ -328,13 +327,11 @@ namespace Motr3D.D3DImplementation
                     
             else if(object3D is Motr3D.Primitives.Text3D)
             {
-                Motr3D.Primitives.Text3D text3D=(Motr3D.Primitives.Text3D)object3D;
-                return new Motr3D.D3DImplementation.Implementations.D3DText3D(text3D,this.device);
+                return new Motr3D.D3DImplementation.Implementations.D3DText3D((Motr3D.Primitives.Text3D)object3D,this.device);
             }
             else if(object3D is Motr3D.Primitives.Mesh)
             {
-                Motr3D.Primitives.Mesh mesh=(Motr3D.Primitives.Mesh)object3D;
-                return new Motr3D.D3DImplementation.Implementations.D3DMesh(mesh,this.device);
+                return new Motr3D.D3DImplementation.Implementations.D3DMesh((Motr3D.Primitives.Mesh)object3D,this.device);
             }
             else if(object3D is Camera)
             {
