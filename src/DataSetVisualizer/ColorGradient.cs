@@ -76,8 +76,7 @@ namespace DataSetVisualizer
 					break;
 				}
 			}
-			int retVal = BitConverter.ToInt32 (new byte[]{alpha, blue, green, red}, 0);
-			return retVal;
+			return BitConverter.ToInt32 (new byte[]{alpha, blue, green, red}, 0);
 		}
 
 		public int[] GetColorForValues(float[] values)

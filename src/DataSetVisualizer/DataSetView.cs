@@ -444,22 +444,19 @@ namespace DataSetVisualizer
 					}
 					if (this.dataSet is LineStrip)
 					{
-						LineStrip tempLine = (this.dataSet as LineStrip);
 						// only y is of interest in 1D
-						tempLine.GenerateLineStrip(xS[0],yS[0],zS[0]);
+						(this.dataSet as LineStrip).GenerateLineStrip(xS[0],yS[0],zS[0]);
 					}
 					else if (this.dataSet is Surface)
 					{
 						
-						Surface tempSurface = (this.dataSet as Surface);
 					  	// only top layer of interest in 1D
-						tempSurface.GenerateSurface(new float[2][]{xS[0],new float[xS[0].Length]},new float[2][]{yS[0],new float[yS[0].Length]},new float[2][]{zS[0],new float[zS[0].Length]});
+						(this.dataSet as Surface).GenerateSurface(new float[2][]{xS[0],new float[xS[0].Length]},new float[2][]{yS[0],new float[yS[0].Length]},new float[2][]{zS[0],new float[zS[0].Length]});
 					}
 					else if (this.dataSet is PointList)
 					{
-						PointList tempList = (this.dataSet as PointList);
 						// only y is of interest in 1D
-						tempList.GeneratePointList(xS[0],yS[0],zS[0]);
+						(this.dataSet as PointList).GeneratePointList(xS[0],yS[0],zS[0]);
 					}
 
 				}
@@ -471,9 +468,7 @@ namespace DataSetVisualizer
 						this.dataSet.Unlock();
 						return;
 					}
-					Surface tempSurface = (this.dataSet as Surface);
-					
-					tempSurface.GenerateSurface(xS,yS,zS);
+					(this.dataSet as Surface).GenerateSurface(xS,yS,zS);
 
 				}
 				
