@@ -37,7 +37,7 @@ namespace Motr3D
 
         #endregion properties
 
-        protected override void DrawSelf(Camera vertex)
+        protected override void DrawSelf(Camera camera)
         {
             //no need for it!
         }

@@ -115,7 +115,7 @@ namespace Motr3D.Primitives
 			{
 				for (int j = 0; j < depthDivision; j++)
 				{
-					this.x[i][j] = squareSize * (float)j;
+					this.x[i][j] = squareSize * j;
 				}
 			}
 
@@ -133,7 +133,7 @@ namespace Motr3D.Primitives
 			{
 				for (int j = 0; j < depthDivision; j++)
 				{
-					this.z[i][j] = squareSize * (float)i;
+					this.z[i][j] = squareSize * i;
 				}
 
 			}
@@ -189,7 +189,6 @@ namespace Motr3D.Primitives
 			int depth;
 
 			int shortestLength = this.GetMinLengthAtIndex(0);
-			int tempLen = 0;
 
 
 			if ((this.x.GetLength(0) <= this.y.GetLength(0)) && (this.x.GetLength(0) <= this.z.GetLength(0)))
@@ -226,8 +225,7 @@ namespace Motr3D.Primitives
 				for (int j = 0; j < shortestLength; j++)
 				{
 					//Calculate vertices
-					ref Vertex s = ref vertices[j + i * shortestLength];
-					s = new Vertex(this.x[i][j], this.y[i][j], this.z[i][j], this.Color);
+					vertices[j + i * shortestLength] = new Vertex(this.x[i][j], this.y[i][j], this.z[i][j], this.Color);
 
 					//Calculate indices
 					if ((i < depth - 1) && (j < shortestLength - 1))
